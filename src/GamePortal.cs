@@ -16,6 +16,6 @@ public class GamePortal : MonoBehaviour
         Fireball f = c.gameObject.GetComponent<Fireball>();
         // Any fireball touching the portal is handed back to the game for removal.
         if (f != null)
-            EndlessDodge.Instance.RemoveFireball(f);
+            EndlessDodge.Instance.RemoveFireball(f, false);
     }
 }

@@ -1,5 +1,5 @@
 using System;
-using CharacterControl;
+using static CharacterControl;
 using UnityEngine;
 
 /// <summary>
