@@ -27,7 +27,7 @@ public static class Host
 		Console.SetOut(output);
 		try
 		{
-			string[] words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+			string[] words = (line ?? "").Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0 || words[0] == "quit")
 				return "";
 			if (words[0] == "wait")
@@ -215,6 +215,14 @@ public static class Host
 					onGrid.Add(land.Type + " " + SquareOf(land.transform.position));
 			foreach (GamePortal portal in EngineHost.FindAll<GamePortal>(false))
 				onGrid.Add("portal " + SquareOf(portal.transform.position));
+			foreach (CityWall wall in EngineHost.FindAll<CityWall>(false))
+				if (wall.IsOn)
+					onGrid.Add("wall " + wall.Side + " of " + wall.StaySquare.x + "," + wall.StaySquare.y);
+			foreach (Spikes spikes in EngineHost.FindAll<Spikes>(false))
+				onGrid.Add("spikes " + SquareOf(spikes.transform.position));
+			foreach (ForestLava lava in EngineHost.FindAll<ForestLava>(false))
+				if (lava.IsPitOpen)
+					onGrid.Add("lava " + SquareOf(lava.transform.position));
 			foreach (DeadEye eye in EngineHost.FindAll<DeadEye>(false))
 				if (eye.transform.childCount > 0 && eye.transform.GetChild(0).gameObject.activeInHierarchy)
 					onGrid.Add("eye laser over column " + (Mathf.RoundToInt(eye.transform.position.x / MapController.PLATFORM_STEP) + 2));

@@ -2074,6 +2074,7 @@ public class EndlessDodge : MonoBehaviour
 								// from one side per wave.
 								int sameSides = 0;
 								foreach (Spawner spawn in usedList) {
+									if (toRet == null) break;
 									if (spawn.Side == toRet.Side) {
 										sameSides++;
 									}

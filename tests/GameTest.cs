@@ -1,5 +1,5 @@
 // Shared start of the tests: each test has its own PlayerPrefs file, and each Boot is a new start of
-// the program on that saved data (the game's static progress as a fresh process has it, then Host.Start).
+// the program on that saved data (the game's statics as a fresh process has them, then Host.Start).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -29,6 +29,7 @@ public abstract class GameTest : IDisposable
 	{
 		Facebook.Unity.FB.LogOut();
 		File.Delete(prefs);
+		File.Delete(prefs + ".users");
 	}
 
 	// The game's statics (progress, singletons) as the process started with them.
@@ -94,20 +95,14 @@ public abstract class GameTest : IDisposable
 		Run("call MainMenuUI.TapToStart", "wait 0.5");
 	}
 
-	protected static EndlessDodge Game
-	{
-		get { return EndlessDodge.Instance; }
-	}
+	protected static EndlessDodge Game => EndlessDodge.Instance;
 
-	protected static PixelDodgeManager Manager
-	{
-		get { return PixelDodgeManager.Instance; }
-	}
+	protected static PixelDodgeManager Manager => PixelDodgeManager.Instance;
 
 	// The Facebook user id and friends id0, id1, ... that the sign-in stand-in answers.
-	protected static void LogInAs(string id, int friends)
+	protected void LogInAs(string id, int friends)
 	{
-		string file = Path.Combine(Path.GetTempPath(), id + ".json");
+		string file = prefs + ".users";
 		StringBuilder list = new StringBuilder();
 		for (int i = 0; i < friends; i++)
 			list.Append((i > 0 ? ", " : "") + "{\"id\": \"" + id + i + "\", \"name\": \"Friend " + i + "\", \"picture\": \"\"}");
@@ -161,14 +156,14 @@ static class Scores
 
 	public static void Put(string id, int sunset)
 	{
-		Client().PutItemAsync(AWSManager.TABLE_NAME, new System.Collections.Generic.Dictionary<string, AttributeValue> {
+		Client().PutItemAsync(AWSManager.TABLE_NAME, new Dictionary<string, AttributeValue> {
 			{ "id", new AttributeValue { S = id } }, { "SUNSET", new AttributeValue { N = sunset.ToString() } } }).Wait();
 	}
 
 	public static double Sunset(string id)
 	{
 		GetItemResponse item = Client().GetItemAsync(AWSManager.TABLE_NAME,
-			new System.Collections.Generic.Dictionary<string, AttributeValue> { { "id", new AttributeValue { S = id } } }).Result;
+			new Dictionary<string, AttributeValue> { { "id", new AttributeValue { S = id } } }).Result;
 		AttributeValue time;
 		return item.Item != null && item.Item.TryGetValue("SUNSET", out time) ? double.Parse(time.N, System.Globalization.CultureInfo.InvariantCulture) : -1;
 	}

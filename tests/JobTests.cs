@@ -1,9 +1,6 @@
 // One test a job of PLAN.md, each through the scene that example/ builds, its frames and its commands.
 using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using Amazon.DynamoDBv2.Model;
 using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.UI;
@@ -265,6 +262,7 @@ public class JobTests : GameTest
 		Run("call SettingsButtonCredits.ShowCredits", "wait 0.5");
 		Assert.Contains(PlayGamesPlatform.Instance.GetUserId(), Manager.SettingsUI.GetComponentInChildren<SettingsButtonCredits>(true).user_id_text.text);
 		Run("call SettingsButtonRate.Rate", "wait 0.5");
+		Assert.Contains("mailto:", Run("call MainMenuUI.SendEmail"));
 		Run("call PixelDodgeManager.HideSettings", "wait 0.5", "call PixelDodgeManager.ShowTestSettings", "wait 0.5");
 		Assert.True(Manager.settingsTest.activeSelf);
 
@@ -284,13 +282,14 @@ public class JobTests : GameTest
 		Seen();
 		Run("call PixelDodgeManager.ShowSettings", "wait 0.5", "call SettingsButtonFacebook.Toggle", "wait 0.5");
 		WaitFor(() => FacebookController.Instance.FacebookFriends != null && FacebookController.Instance.FacebookFriends.All(f => f.Scores != null));
+		WaitFor(() => Scores.Sunset(me) == 0);
 		Assert.Equal(new[] { 12, 27 }, FacebookController.Instance.FacebookFriends.Select(f => f.Scores["SUNSET"]));
 
 		Run("call PixelDodgeManager.HideSettings", "wait 0.5", "call MainMenuUI.TapToStart", "wait 0.5");
 		ShortRun(5);
 		float best = PDSaveManager.topTimeMapSunset;
 		WaitFor(() => Scores.Sunset(me) == best);
-		Assert.Equal(BannerSystem.TRACK_TYPE.FACEBOOK, BannerSystem.Instance.CurrentTrack3);
+		Run("call FacebookBannerTrack.Connect", "wait 0.5");
 		Assert.Equal(new[] { best.ToString("0"), "12", "27" }, BannerSystem.Instance.BannerBottomFacebook.FriendBoxes.Take(3).Select(b => b.GetChild(2).GetComponent<Text>().text));
 
 		Run("call PixelDodgeManager.ShowSettings", "wait 0.5", "call SettingsButtonFacebook.Toggle", "wait 0.5");

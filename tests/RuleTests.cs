@@ -134,11 +134,60 @@ public class RuleTests : GameTest
 	[InlineData(5, "right down left", 3, 3)]
 	public void HopsStayOnTheGridAndMountainEdgesBlock(int map, string swipes, int x, int y)
 	{
-		StartPlaying(() => { PDSaveManager.LastBackgroundId = map; PDSaveManager.isMap5Locked = false; PDSaveManager.map5Stars = 1; });
+		StartPlaying(() => { PDSaveManager.LastBackgroundId = map; PDSaveManager.isMap5Locked = false; });
+		Assert.Equal(GetMapName(map), Manager.MapController.CurrentMap);
 		CharacterControl.Instance.CurrentCharacter.MakeInvincible();
 		foreach (string swipe in swipes.Split(' '))
 			Run("swipe " + swipe, "wait 0.5");
 		Assert.Equal(new Vector2(x, y), Game.currentSquare);
+	}
+
+	// Desert spikes come up under a player who stays after a hop; a forest pit kills one who hops
+	// onto it; LEVITATION keeps off both.
+	[Theory]
+	[InlineData(3, false, 2)]
+	[InlineData(3, true, 3)]
+	[InlineData(4, false, 0)]
+	[InlineData(4, true, 3)]
+	public void LandHazardsHurtUnlessLevitating(int map, bool levitation, int lives)
+	{
+		StartPlaying(() =>
+		{
+			PDSaveManager.LastBackgroundId = map;
+			PDSaveManager.isMap3Locked = false;
+			PDSaveManager.isMap4Locked = map == 3;
+			if (levitation)
+				PowerupsController.Instance.PurchasePowerupForCharacter(PowerupsController.POWERUPS.LEVITATION);
+		});
+		Assert.Equal(GetMapName(map), Manager.MapController.CurrentMap);
+		CharacterControl.Instance.CurrentCharacter.MakeInvincible();
+		Run("wait 8.5");
+		Vector2 pit = map == 4 ? Game.currentSquareForestLavaOpen : new Vector2(1, 2);
+		Run("swipe " + (pit.x < 2 ? "left" : "right"), "wait 0.4");
+		if (pit.y != 2)
+			Run("swipe " + (pit.y < 2 ? "up" : "down"), "wait 0.4");
+		Run("wait 2");
+		Assert.Equal(lives, Game.CharacterCurrentLives);
+	}
+
+	// Powerups bought for the character: an extra life, a head start, a guard against a bad pick-up.
+	[Theory]
+	[InlineData(PowerupsController.POWERUPS.TOUGHNESS, 4, 0, null, null)]
+	[InlineData(PowerupsController.POWERUPS.RUNNER, 3, 60, null, null)]
+	[InlineData(PowerupsController.POWERUPS.RUNNER2, 3, 120, null, null)]
+	[InlineData(PowerupsController.POWERUPS.UNDEAD, 3, 0, "LandObjectPoisonShroom", "gotFire")]
+	[InlineData(PowerupsController.POWERUPS.DRAGONBLOOD, 3, 0, "LandObjectCold", "gotCold")]
+	[InlineData(PowerupsController.POWERUPS.PACIFIST, 3, 0, "LandObjectBoost", "gotBoost")]
+	public void PowerupsChangeTheRun(PowerupsController.POWERUPS powerup, int lives, int headStart, string pickUp, string effect)
+	{
+		StartPlaying(() => PowerupsController.Instance.PurchasePowerupForCharacter(powerup));
+		Assert.Equal(lives, Game.CharacterTotalLives);
+		Assert.InRange(Game.timer, headStart, headStart + 1);
+		if (pickUp != null)
+		{
+			StepOn((LandObject)typeof(EndlessDodge).GetField(pickUp).GetValue(Game));
+			Assert.False((bool)typeof(EndlessDodge).GetField(effect).GetValue(Game));
+		}
 	}
 
 	[Fact]
