@@ -71,8 +71,7 @@ public class EasyTouch
 			return;
 		foreach (Delegate handler in handlers.GetInvocationList())
 		{
-			UnityEngine.Object owner = handler.Target as UnityEngine.Object;
-			if (!ReferenceEquals(owner, null) && owner == null)
+			if (!UnityEngine.Object.IsLiveHandler(handler))
 			{
 				On_SwipeStart -= handler as SwipeStartHandler;
 				On_Swipe -= handler as SwipeHandler;

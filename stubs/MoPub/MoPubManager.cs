@@ -69,7 +69,7 @@ public class MoPubManager
 		if (handlers == null)
 			return;
 		foreach (Action<T> handler in handlers.GetInvocationList())
-			if (!(handler.Target is UnityEngine.Object) || (UnityEngine.Object)handler.Target != null)
+			if (UnityEngine.Object.IsLiveHandler(handler))
 				handler(arg);
 	}
 }

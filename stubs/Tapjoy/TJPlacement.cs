@@ -34,7 +34,7 @@ namespace TapjoyUnity
 			contentReady = true;
 			if (OnContentReady != null)
 				foreach (OnContentReadyHandler handler in OnContentReady.GetInvocationList())
-					if (Tapjoy.IsLive(handler))
+					if (UnityEngine.Object.IsLiveHandler(handler))
 						handler(this);
 		}
 
@@ -53,11 +53,11 @@ namespace TapjoyUnity
 			Console.WriteLine("TAPJOY: placement " + placementName + " shown and dismissed");
 			if (OnContentShow != null)
 				foreach (OnContentShowHandler handler in OnContentShow.GetInvocationList())
-					if (Tapjoy.IsLive(handler))
+					if (UnityEngine.Object.IsLiveHandler(handler))
 						handler(this);
 			if (OnContentDismiss != null)
 				foreach (OnContentDismissHandler handler in OnContentDismiss.GetInvocationList())
-					if (Tapjoy.IsLive(handler))
+					if (UnityEngine.Object.IsLiveHandler(handler))
 						handler(this);
 		}
 	}

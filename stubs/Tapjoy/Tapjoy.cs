@@ -20,7 +20,7 @@ namespace TapjoyUnity
 			if (OnConnectSuccess == null)
 				return;
 			foreach (OnConnectSuccessHandler handler in OnConnectSuccess.GetInvocationList())
-				if (IsLive(handler))
+				if (UnityEngine.Object.IsLiveHandler(handler))
 					handler();
 		}
 
@@ -44,15 +44,6 @@ namespace TapjoyUnity
 		public static void TrackEvent(string category, string name, string parameter1, string parameter2, string value1name, long value1, string value2name, long value2, string value3name, long value3)
 		{
 			Print(category, name, parameter1, parameter2, value1name, value1, value2name, value2, value3name, value3);
-		}
-
-		/// <summary>
-		/// False for a handler of a destroyed object (gone after a scene reload or
-		/// EngineHost.Reset, still subscribed because nothing unsubscribes it): it is skipped.
-		/// </summary>
-		internal static bool IsLive(Delegate handler)
-		{
-			return !(handler.Target is UnityEngine.Object) || (UnityEngine.Object)handler.Target != null;
 		}
 
 		static void Print(string category, string name, string parameter1, string parameter2, string value1name, long value1, string value2name, long value2, string value3name, long value3)

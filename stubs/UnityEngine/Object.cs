@@ -20,6 +20,13 @@ namespace UnityEngine
 		}
 
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+
+		// For the SDK stand-ins' static events: false for a handler whose object was destroyed (a scene
+		// reload or EngineHost.Reset leaves it subscribed, since nothing unsubscribes it).
+		internal static bool IsLiveHandler(System.Delegate handler)
+		{
+			return !(handler.Target is Object) || (Object)handler.Target != null;
+		}
 		public override bool Equals(object other) { return ReferenceEquals(this, other) || (other == null && m_Destroyed); }
 		public override int GetHashCode() { return m_InstanceId; }
 
