@@ -243,6 +243,7 @@ public static class DodgePlayScene
 		game.CamerasContainer = cameras;
 		game.ShareImageControl = share;
 		game.shakeAmount = 10f;
+		game.warpEffectBlendForward = true;
 
 		// ---- UI ----
 		Transform ui = new GameObject("UI").AddComponent<RectTransform>();

@@ -122,9 +122,14 @@ public class JobTests : GameTest
 
 		Run("wait 16");
 		Assert.True(Game.portal.activeSelf);
+		WaitFor(() => Game.dodgers.Count > 0);
+		GameObject projectile = Game.dodgers[Game.dodgers.Count - 1];
 		Game.portal.transform.position = CharacterControl.Instance.CurrentCharacter.transform.position;
-		Run("wait 0.1");
+		Run("wait 0.2");
 		Assert.True(Game.isWarping);
+		Assert.Equal(before, Manager.MapController.CurrentMap);
+		Run("wait 0.6");
+		Assert.DoesNotContain(projectile, Game.dodgers);
 		Run("wait 4");
 		Assert.False(Game.isWarping);
 		Assert.NotEqual(before, Manager.MapController.CurrentMap);
