@@ -5,14 +5,10 @@ using UnityEngine;
 public static class DeviceShare
 {
 	public static string LastText;
-	public static Texture2D LastImage;
-	public static int Count;
 
 	public static void Share(string text, Texture2D image)
 	{
 		LastText = text;
-		LastImage = image;
-		Count++;
 		Console.WriteLine("Share: " + text);
 	}
 }

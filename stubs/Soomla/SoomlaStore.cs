@@ -10,13 +10,12 @@ namespace Soomla.Store
 		static IStoreAssets assets;
 
 		/// <summary>
-		/// Keeps the catalogue, reports the store ready and, as the store does on start, refreshes
+		/// Keeps the catalogue and, as the store does on start, refreshes
 		/// the market items' details.
 		/// </summary>
 		public static void Initialize(IStoreAssets storeAssets)
 		{
 			assets = storeAssets;
-			StoreEvents.OnSoomlaStoreInitialized();
 			RefreshMarketItemsDetails();
 		}
 
@@ -30,7 +29,6 @@ namespace Soomla.Store
 			List<MarketItem> items = new List<MarketItem>();
 			foreach (PurchasableVirtualItem item in MarketItems())
 				items.Add(((PurchaseWithMarket)item.PurchaseType).MarketItem);
-			StoreEvents.OnMarketItemsRefreshStarted();
 			StoreEvents.OnMarketItemsRefreshFinished(items);
 		}
 
@@ -47,9 +45,7 @@ namespace Soomla.Store
 		/// </summary>
 		public static void RestoreTransactions()
 		{
-			StoreEvents.OnRestoreTransactionsStarted();
 			Console.WriteLine("SOOMLA: RestoreTransactions: nothing to restore");
-			StoreEvents.OnRestoreTransactionsFinished(true);
 		}
 
 		static List<PurchasableVirtualItem> MarketItems()
@@ -67,12 +63,8 @@ namespace Soomla.Store
 
 	public static class StoreEvents
 	{
-		public static Action OnSoomlaStoreInitialized = delegate { };
-		public static Action OnMarketItemsRefreshStarted = delegate { };
 		public static Action<List<MarketItem>> OnMarketItemsRefreshFinished = delegate { };
 		public static Action<PurchasableVirtualItem, string, Dictionary<string, string>> OnMarketPurchase = delegate { };
-		public static Action OnRestoreTransactionsStarted = delegate { };
-		public static Action<bool> OnRestoreTransactionsFinished = delegate { };
 
 		/// <summary>
 		/// Test entry: the market reports a completed, paid purchase of item. Nothing in the

@@ -6,11 +6,9 @@ namespace TapjoyUnity
 	public class TJPlacement
 	{
 		public delegate void OnContentReadyHandler(TJPlacement placement);
-		public delegate void OnContentShowHandler(TJPlacement placement);
 		public delegate void OnContentDismissHandler(TJPlacement placement);
 
 		public static event OnContentReadyHandler OnContentReady;
-		public static event OnContentShowHandler OnContentShow;
 		public static event OnContentDismissHandler OnContentDismiss;
 
 		string placementName;
@@ -51,10 +49,6 @@ namespace TapjoyUnity
 			}
 			contentReady = false;
 			Console.WriteLine("TAPJOY: placement " + placementName + " shown and dismissed");
-			if (OnContentShow != null)
-				foreach (OnContentShowHandler handler in OnContentShow.GetInvocationList())
-					if (UnityEngine.Object.IsLiveHandler(handler))
-						handler(this);
 			if (OnContentDismiss != null)
 				foreach (OnContentDismissHandler handler in OnContentDismiss.GetInvocationList())
 					if (UnityEngine.Object.IsLiveHandler(handler))

@@ -5,11 +5,8 @@ namespace UnityEngine
 {
     public class Animator : Behaviour
     {
-        public float speed = 1f;
-
-        // The state last named by Play (null until then) and the last trigger set.
+        // The state last named by Play (null until then).
         public string currentState;
-        public string lastTrigger;
 
         // Created on first use, so clones of an untouched prefab get their own.
         Dictionary<string, object> parameters;
@@ -24,28 +21,9 @@ namespace UnityEngine
             }
         }
 
-        T Get<T>(string name)
-        {
-            object value;
-            return Parameters.TryGetValue(name, out value) && value is T ? (T)value : default(T);
-        }
-
-        public void SetTrigger(string name)
-        {
-            Parameters[name] = true;
-            lastTrigger = name;
-        }
-
-        public void ResetTrigger(string name) { Parameters[name] = false; }
+        public void SetTrigger(string name) { Parameters[name] = true; }
 
         public void SetBool(string name, bool value) { Parameters[name] = value; }
-        public bool GetBool(string name) { return Get<bool>(name); }
-
-        public void SetInteger(string name, int value) { Parameters[name] = value; }
-        public int GetInteger(string name) { return Get<int>(name); }
-
-        public void SetFloat(string name, float value) { Parameters[name] = value; }
-        public float GetFloat(string name) { return Get<float>(name); }
 
         public void Play(string stateName) { currentState = stateName; }
     }

@@ -9,17 +9,10 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
         public bool loop;
-        public bool mute;
 
-        // The clip started by Play, until Stop or Pause (no sound runs, so a clip never ends by itself).
+        // The clip started by Play, until Stop (no sound runs, so a clip never ends by itself).
         public bool isPlaying { get; private set; }
-
-        // The last clip given to PlayOneShot, its volume scale, and how many one-shots were played.
-        public AudioClip lastOneShot;
-        public float lastOneShotVolume;
-        public int oneShotCount;
 
         public void Play()
         {
@@ -29,15 +22,6 @@ namespace UnityEngine
 
         public void Stop() { isPlaying = false; }
 
-        public void Pause() { isPlaying = false; }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-        {
-            if (!isActiveAndEnabled || clip == null)
-                return;
-            lastOneShot = clip;
-            lastOneShotVolume = volumeScale;
-            oneShotCount++;
-        }
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
     }
 }

@@ -14,7 +14,7 @@ namespace UnityEngine
 		{
 			public MonoBehaviour behaviour;
 			public string method;
-			public float due, repeat;
+			public float due;
 		}
 
 		const float Epsilon = 1e-5f;
@@ -160,7 +160,7 @@ namespace UnityEngine
 			if (b.m_Destroyed || (object)b.m_GameObject == null) return;
 			if (!b.m_GameObject.activeInHierarchy)
 			{
-				StopCoroutines(b, c => true);
+				StopCoroutines(b);
 				if (b.m_OnEnableCalled)
 				{
 					b.m_OnEnableCalled = false;
@@ -384,7 +384,7 @@ namespace UnityEngine
 		{
 			s_Behaviours.Remove(b);
 			s_Invokes.RemoveAll(i => (object)i.behaviour == b);
-			StopCoroutines(b, c => true);
+			StopCoroutines(b);
 		}
 
 		// ---- scenes ----
@@ -434,7 +434,7 @@ namespace UnityEngine
 			MethodInfo m = FindMethod(b.GetType(), name, args.Length);
 			if (m == null) return;
 			IEnumerator e = Call(b, m, args) as IEnumerator;
-			if (e != null) StartCoroutine(b, e, name);
+			if (e != null) StartCoroutine(b, e);
 		}
 
 		// Invoke / StartCoroutine(string): the method must exist.
@@ -457,9 +457,9 @@ namespace UnityEngine
 
 		// ---- Invoke ----
 
-		internal static void AddInvoke(MonoBehaviour b, string method, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour b, string method, float time)
 		{
-			s_Invokes.Add(new Invocation { behaviour = b, method = method, due = Time.time + time, repeat = repeat });
+			s_Invokes.Add(new Invocation { behaviour = b, method = method, due = Time.time + time });
 		}
 
 		internal static void CancelInvoke(MonoBehaviour b, string method)
@@ -470,24 +470,16 @@ namespace UnityEngine
 		static void RunInvokes()
 		{
 			foreach (Invocation inv in s_Invokes.ToArray())
-			{
-				while (s_Invokes.Contains(inv) && inv.due <= Time.time + Epsilon)
-				{
-					if (inv.repeat > 0f) inv.due += inv.repeat;
-					else s_Invokes.Remove(inv);
+				if (inv.due <= Time.time + Epsilon && s_Invokes.Remove(inv))
 					CallMethod(inv.behaviour, inv.method);
-				}
-			}
 		}
 
 		// ---- coroutines ----
 
-		internal static Coroutine StartCoroutine(MonoBehaviour b, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour b, IEnumerator routine)
 		{
 			Coroutine co = new Coroutine();
 			co.m_Owner = b;
-			co.m_Routine = routine;
-			co.m_MethodName = methodName;
 			if (routine == null) { co.m_Done = true; return co; }
 			if (b.m_Destroyed || !b.m_GameObject.activeInHierarchy)
 			{
@@ -536,10 +528,10 @@ namespace UnityEngine
 				}
 		}
 
-		internal static void StopCoroutines(MonoBehaviour b, Predicate<Coroutine> match)
+		static void StopCoroutines(MonoBehaviour b)
 		{
 			foreach (Coroutine co in s_Coroutines.ToArray())
-				if ((object)co.m_Owner == b && match(co))
+				if ((object)co.m_Owner == b)
 				{
 					co.m_Done = true;
 					s_Coroutines.Remove(co);
@@ -570,14 +562,7 @@ namespace UnityEngine
 
 		internal static List<BoxCollider2D> LiveBoxes()
 		{
-			List<BoxCollider2D> boxes = new List<BoxCollider2D>();
-			foreach (GameObject go in s_Objects)
-			{
-				if (go.m_Destroyed || !go.activeInHierarchy) continue;
-				foreach (Component c in go.m_Components)
-					if (c is BoxCollider2D && ((BoxCollider2D)c).m_Enabled) boxes.Add((BoxCollider2D)c);
-			}
-			return boxes;
+			return FindLive(typeof(BoxCollider2D), false).ConvertAll(o => (BoxCollider2D)o).FindAll(b => b.m_Enabled);
 		}
 
 		static void CheckTriggers()

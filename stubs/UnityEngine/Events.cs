@@ -16,10 +16,6 @@ namespace UnityEngine.Events
         protected void Add(Delegate call) { listeners.Add(call); }
 
         protected void Remove(Delegate call) { listeners.RemoveAll(l => l.Equals(call)); }
-
-        public void RemoveAllListeners() { listeners.Clear(); }
-
-        public int listenerCount { get { return listeners.Count; } }
     }
 
     [Serializable]

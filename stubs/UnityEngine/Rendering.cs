@@ -1,12 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): textures, sprites, materials, renderers, particle systems and fonts, which keep their values and draw nothing.
-using System;
-using System.IO;
-using System.IO.Compression;
-using System.Text;
-
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, ARGB32 = 5, RGB24 = 3, RGBA32 = 4 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
     public class Texture : Object
     {
@@ -16,84 +11,12 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        // Row by row from the bottom-left corner, as in Unity.
-        Color[] pixels;
-
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 
         public Texture2D(int width, int height, TextureFormat format, bool mipmap)
         {
             this.width = width;
             this.height = height;
-            pixels = new Color[width * height];
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x >= 0 && y >= 0 && x < width && y < height)
-                pixels[y * width + x] = color;
-        }
-
-        public Color GetPixel(int x, int y)
-        {
-            x = Mathf.Clamp(x, 0, width - 1);
-            y = Mathf.Clamp(y, 0, height - 1);
-            return pixels[y * width + x];
-        }
-
-        public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { }
-
-        // An 8-bit RGBA PNG of the pixels, top row first.
-        public byte[] EncodeToPNG()
-        {
-            MemoryStream raw = new MemoryStream();
-            using (ZLibStream z = new ZLibStream(raw, CompressionLevel.Fastest, true))
-            {
-                for (int y = height - 1; y >= 0; y--)
-                {
-                    z.WriteByte(0);
-                    for (int x = 0; x < width; x++)
-                    {
-                        Color c = pixels[y * width + x];
-                        z.Write(new[] { ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a) }, 0, 4);
-                    }
-                }
-            }
-            MemoryStream png = new MemoryStream();
-            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
-            byte[] header = new byte[13];
-            WriteInt(header, 0, width);
-            WriteInt(header, 4, height);
-            header[8] = 8;
-            header[9] = 6;
-            WriteChunk(png, "IHDR", header);
-            WriteChunk(png, "IDAT", raw.ToArray());
-            WriteChunk(png, "IEND", new byte[0]);
-            return png.ToArray();
-        }
-
-        static byte ToByte(float v) { return (byte)Mathf.RoundToInt(Mathf.Clamp01(v) * 255f); }
-
-        static void WriteInt(byte[] b, int at, int v)
-        {
-            b[at] = (byte)(v >> 24); b[at + 1] = (byte)(v >> 16); b[at + 2] = (byte)(v >> 8); b[at + 3] = (byte)v;
-        }
-
-        static void WriteChunk(Stream s, string type, byte[] data)
-        {
-            byte[] b = new byte[data.Length + 12];
-            WriteInt(b, 0, data.Length);
-            Encoding.ASCII.GetBytes(type, 0, 4, b, 4);
-            Array.Copy(data, 0, b, 8, data.Length);
-            uint crc = 0xFFFFFFFF;
-            for (int i = 4; i < data.Length + 8; i++)
-            {
-                crc ^= b[i];
-                for (int k = 0; k < 8; k++)
-                    crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
-            }
-            WriteInt(b, data.Length + 8, (int)~crc);
-            s.Write(b, 0, b.Length);
         }
     }
 
@@ -157,12 +80,6 @@ namespace UnityEngine
         public int sortingOrder;
         public string sortingLayerName = "Default";
         Material m_Material;
-
-        public Material sharedMaterial
-        {
-            get { return m_Material; }
-            set { m_Material = value; }
-        }
 
         // As in Unity, reading material gives this renderer its own copy of the shared material,
         // so changing its color changes no other renderer.

@@ -56,7 +56,6 @@ namespace UnityEngine.UI
 
     public class Selectable : MonoBehaviour
     {
-        public bool interactable = true;
     }
 
     public class Button : Selectable
@@ -69,27 +68,5 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        [Serializable]
-        public class SliderEvent : UnityEvent<float> { }
-
-        public float minValue;
-        public float maxValue = 1f;
-        float m_Value;
-
-        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-
-        // Kept within minValue..maxValue; a change calls onValueChanged.
-        public float value
-        {
-            get { return m_Value; }
-            set
-            {
-                float v = Mathf.Clamp(value, minValue, maxValue);
-                if (v == m_Value)
-                    return;
-                m_Value = v;
-                onValueChanged.Invoke(v);
-            }
-        }
     }
 }

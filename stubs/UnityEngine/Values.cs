@@ -144,7 +144,6 @@ namespace UnityEngine
 		Vector3 m_Extents;
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; m_Extents = size * 0.5f; }
 		public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
-		public Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
 		public Vector3 min { get { return center - m_Extents; } }
 		public Vector3 max { get { return center + m_Extents; } }
 		public override string ToString() { return string.Format("Center: {0}, Extents: {1}", center, m_Extents); }
@@ -163,6 +162,5 @@ namespace UnityEngine
 		public static int RoundToInt(float f) { return (int)Math.Round(f); }
 		public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
 		public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
-		public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
 	}
 }
