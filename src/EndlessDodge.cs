@@ -104,6 +104,12 @@ public class EndlessDodge : MonoBehaviour
 		sds.OnSwipe = null;
 	}
 
+	void OnDestroy(){
+		EasyTouch.On_Swipe -= new EasyTouch.SwipeHandler(On_Swipe);
+		EasyTouch.On_SwipeStart -= new EasyTouch.SwipeStartHandler(On_SwipeStarted);
+		EasyTouch.On_SwipeEnd -= new EasyTouch.SwipeEndHandler(On_SwipeEnd);
+	}
+
     public SwipeDetectorScript sds;
     public static float swipeTolerance = 0.8f;
     public float minSwipeTime = 0.1f;
@@ -441,7 +447,7 @@ public class EndlessDodge : MonoBehaviour
 	public LandObject LandObjectChest;
 	public LandObject LandObjectBoost;
 
-	public void AwardHeart()
+	public void AwardHeart(bool fromBoard = true)
 	{
 		// Hearts are given only below the maximum, so the REGENERATION timer has no effect at full
 		// lives.
@@ -456,7 +462,8 @@ public class EndlessDodge : MonoBehaviour
 			HOTween.To (heartImage.transform, MOVE_SPEED, new TweenParms ().Prop ("position", new Vector3 (344, 867, 0)).OnComplete (GoToHeartPocketAnimateEnd, heartImage));
 
 			CharacterCurrentLives++;
-			RemoveLandObject (currentLandObject);
+			if (fromBoard)
+				RemoveLandObject (currentLandObject);
 			SoundController.Instance.PlayEffect (SoundController.Instance.snd_pickup_heart);
 			EventManager.TriggerEvent ("PDHeartReceived", new PDGameHeartEvent () {count = 1});
 			EventManager.TriggerEvent ("MissionHeartReceived", new PDGameCoinEvent () {amount = 1, source = string.Empty});
@@ -477,12 +484,13 @@ public class EndlessDodge : MonoBehaviour
 
 	public bool gotMushroom = false;
 
-	public void AwardMushroom()
+	public void AwardMushroom(bool fromBoard = true)
 	{
 		if(!isWarping){
 			gotMushroom = true;
 			IsGoldMushroomFadingOut = false;
-			RemoveLandObject (currentLandObject);
+			if (fromBoard)
+				RemoveLandObject (currentLandObject);
 			if (gotFire) {
 				// Picking up a mushroom ends fire without reverting the projectiles, because they
 				// are turned into coins right after.
@@ -494,7 +502,10 @@ public class EndlessDodge : MonoBehaviour
 				dodgers [i].GetComponent<Fireball> ().MakeCoin (false);
 			}
 			// The effect lasts 8 seconds, then a 2-second wear-off. Each step checks gotMushroom
-			// so that an early cancel stops later stages.
+			// so that an early cancel stops later stages, and the timers of an earlier mushroom
+			// are dropped so they cannot end this one early.
+			CancelInvoke ("fadeoutStartMushroomEffect");
+			CancelInvoke ("endMushroomEffect");
 			Invoke ("fadeoutStartMushroomEffect", 8f);
 		}
 	}
@@ -524,14 +535,18 @@ public class EndlessDodge : MonoBehaviour
 
 	public Transform Shield;
 
-	public void AwardShield()
+	public void AwardShield(bool fromBoard = true)
 	{
 		if (!isWarping) {
 			gotStar = true;
 			// The shield lasts 8 seconds plus a 2-second wear-off animation. It is parented to the
-			// character so it moves with it, then returned to the root when it ends.
+			// character so it moves with it, then returned to the root when it ends. Timers of an
+			// earlier shield are dropped so they cannot end this one early.
+			CancelInvoke ("fadeoutStartStarEffect");
+			CancelInvoke ("endStarEffect");
 			Invoke ("fadeoutStartStarEffect", 8f);
-			RemoveLandObject (currentLandObject);
+			if (fromBoard)
+				RemoveLandObject (currentLandObject);
 			SoundController.Instance.PlayEffect (SoundController.Instance.snd_pickup_shield);
 			Shield.parent = CharacterControl.Instance.CurrentCharacter.transform;
 			if (CharacterControl.Instance.CurrentCharacter.Type == CharacterControl.CHARACTERS.FAIRY) {
@@ -614,6 +629,7 @@ public class EndlessDodge : MonoBehaviour
 		if(!isWarping){
 			if (!PowerupsController.Instance.HasPowerup (PowerupsController.POWERUPS.UNDEAD)) {
 				gotFire = true;
+				CancelInvoke ("endFireEffectStart");
 				Invoke ("endFireEffectStart", PowerupsController.Instance.HasPowerup (PowerupsController.POWERUPS.RESISTANCE) ? 4f : 6f);
 				// The skull cancels the gold mushroom, and its own change to every projectile
 				// overrides the coin state.
@@ -712,7 +728,9 @@ public class EndlessDodge : MonoBehaviour
 		starImage.SetActive (true);
 		HOTween.To (starImage.transform, MOVE_SPEED, new TweenParms ().Prop ("position", Pocket.position).OnComplete (GoToPocketAnimateEndStarCoin, starImage));
 
-		Invoke ("awardOtherStarCoins", .1f);
+		if (starCoinAwarded < starCoinToAward) {
+			Invoke ("awardOtherStarCoins", .1f);
+		}
 	}
 
 	void awardOtherStarCoins()
@@ -885,7 +903,7 @@ public class EndlessDodge : MonoBehaviour
 			// Each of these powerups grants its item every 70 seconds of active play. Timers stop
 			// while the game is not running because Update skips this call.
 			if (powerup_KNIGHT_timer >= 70) {
-				AwardShield ();
+				AwardShield (false);
 				powerup_KNIGHT_timer = 0;
 			}
 		}
@@ -893,14 +911,14 @@ public class EndlessDodge : MonoBehaviour
 			powerup_LEPRACHEAUN_timer += Time.deltaTime;
 
 			if (powerup_LEPRACHEAUN_timer >= 70) {
-				AwardMushroom ();
+				AwardMushroom (false);
 				powerup_LEPRACHEAUN_timer = 0;
 			}
 		}
 		if (PowerupsController.Instance.HasPowerup (PowerupsController.POWERUPS.REGENERATION)) {
 			powerup_REGENERATION_timer += Time.deltaTime;
 			if (powerup_REGENERATION_timer >= 70) {
-				AwardHeart ();
+				AwardHeart (false);
 				powerup_REGENERATION_timer = 0;
 			}
 		}
@@ -1740,9 +1758,16 @@ public class EndlessDodge : MonoBehaviour
 
 	public void Warp()
 	{
+		// The player meets the portal again when their collider comes back on halfway through the
+		// warp; that is the same warp.
+		if (isWarping)
+			return;
 		EventManager.TriggerEvent ("MissionPortalReceived", new PDGameCoinEvent(){amount = 1, source = string.Empty});
 		SoundController.Instance.PlayEffect (SoundController.Instance.snd_pickup_portal);
 		isWarping = true;
+		// The portal is used: it no longer runs out as missed nor keeps its square. UpdateWarp
+		// parks it when the warp ends.
+		hasPortalSpawned = false;
 	}
 
 	float maprange(float OldMin, float OldMax, float NewMin, float NewMax, float OldValue)

@@ -65,6 +65,12 @@ public class JobTests : GameTest
 
 		Run("swipe up", "wait 0.5");
 		Assert.Equal(new Vector2(2, 1), Game.currentSquare);
+		// Waves of three: a draw that repeats a used spawner is dropped without an error.
+		Game.levelDifficulty.ChanceTripleSpawn = 99;
+		Game.levelDifficulty.TimeBetweenSpawns = 0;
+		for (int i = 0; i < 10; i++)
+			Run("call EndlessDodge.UpdateSpawn");
+		Game.levelDifficulty.TimeBetweenSpawns = 1.5f;
 		PlayToGameOver();
 
 		float best = Mathf.Floor(Game.timer);
@@ -119,6 +125,8 @@ public class JobTests : GameTest
 		StartPlaying(() => { PDSaveManager.isMapUniversalLocked = false; PDSaveManager.IsPlayingEndless = true; });
 		CharacterControl.Instance.CurrentCharacter.MakeInvincible();
 		MapController.MAP_NAME before = Manager.MapController.CurrentMap;
+		int entered = 0;
+		EventManager.StartListening("MissionPortalReceived", e => entered++);
 
 		Run("wait 16");
 		Assert.True(Game.portal.activeSelf);
@@ -134,6 +142,7 @@ public class JobTests : GameTest
 		Assert.False(Game.isWarping);
 		Assert.NotEqual(before, Manager.MapController.CurrentMap);
 		Assert.Equal(1, EventTracker.PortalsUsedTotal);
+		Assert.Equal(1, entered);
 		Assert.Contains(Achievements.TripUnknown, PlayGamesPlatform.UnlockedAchievements);
 	}
 
