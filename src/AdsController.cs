@@ -20,6 +20,7 @@ public class AdsController : MonoBehaviour
     private string _rewardedVideoAdUnit = "YOUR_MOPUB_AD_UNIT_ID";
 
     private REWARDED_VIDEO_IDS _CurrentAd;
+    private bool _RewardReceived;
 
     private TJPlacement tapjoyPlacement;
 
@@ -67,6 +68,23 @@ public class AdsController : MonoBehaviour
 
     }
 
+    void OnDisable()
+    {
+        MoPubManager.onRewardedVideoLoadedEvent -= onRewardedVideoLoadedEvent;
+        MoPubManager.onRewardedVideoFailedEvent -= onRewardedVideoFailedEvent;
+        MoPubManager.onRewardedVideoExpiredEvent -= onRewardedVideoExpiredEvent;
+        MoPubManager.onRewardedVideoShownEvent -= onRewardedVideoShownEvent;
+        MoPubManager.onRewardedVideoFailedToPlayEvent -= onRewardedVideoFailedToPlayEvent;
+        MoPubManager.onRewardedVideoReceivedRewardEvent -= onRewardedVideoReceivedRewardEvent;
+        MoPubManager.onRewardedVideoClosedEvent -= onRewardedVideoClosedEvent;
+        MoPubManager.onRewardedVideoLeavingApplicationEvent -= onRewardedVideoLeavingApplicationEvent;
+
+        Tapjoy.OnConnectSuccess -= onTapjoyConnectSuccessEvent;
+        Tapjoy.OnEarnedCurrency -= onTapjoyOnEarnedCurrencyResponse;
+        TJPlacement.OnContentReady -= onTapjoyOnContentReadyEvent;
+        TJPlacement.OnContentDismiss -= onTapjoyOnContentDismissEvent;
+    }
+
     #endregion
 
 
@@ -78,6 +96,7 @@ public class AdsController : MonoBehaviour
         // Stored so the reward and close handlers can tell which video this was; a second call
         // before close overwrites it.
         _CurrentAd = video_id;
+        _RewardReceived = false;
         MoPub.showRewardedVideo(_rewardedVideoAdUnit);
         // Cleared right after showing, then a new load is requested, so AdsAvailable turns true
         // again only when the next video reports loaded.
@@ -198,14 +217,15 @@ public class AdsController : MonoBehaviour
         Debug.Log("REWARDED VIDEO MOPUB onRewardedVideoReceivedRewardEvent: " + rewardedVideoData);
         // Only logs an install-tracking event; coins are not granted here.
         Tenjin.getInstance("YOUR_TENJIN_API_KEY").SendEvent("Rewarded Ad: " + this._CurrentAd.ToString(), "1");
+        _RewardReceived = true;
     }
 
     void onRewardedVideoClosedEvent(string adUnitId)
     {
         Debug.Log("REWARDED VIDEO MOPUB onRewardedVideoClosedEvent: " + adUnitId);
-        // Fires on every close with success always true, even when no reward event came first;
+        // Fires on every close; success tells whether the reward event came first, and
         // listeners pick the reward using eventCall.
-        EventManager.TriggerEvent("VideoAdCompleted", new PDVideoAdEvent { success = true, eventCall = _CurrentAd.ToString() });
+        EventManager.TriggerEvent("VideoAdCompleted", new PDVideoAdEvent { success = _RewardReceived, eventCall = _CurrentAd.ToString() });
     }
 
 

@@ -78,9 +78,13 @@ public class EventTracker : MonoBehaviour {
 		PlayerPrefs.SetInt("CoinsPerGame", EventTracker.CoinsPerGame);
 		PlayerPrefs.SetInt("PortalsPerGame", EventTracker.PortalsPerGame);
 		PlayerPrefs.SetInt("MissionsCompleted", EventTracker.MissionsCompleted);
+		PlayerPrefs.SetInt("BestTime", EventTracker.BestTime);
 		PlayerPrefs.SetInt("DodgeMovesTotal", EventTracker.DodgeMovesTotal);
 		PlayerPrefs.SetInt("DodgeMovesPerGame", EventTracker.DodgeMovesPerGame);
 		PlayerPrefs.SetInt("HeartsPickedTotal", EventTracker.HeartsPickedTotal);
+		PlayerPrefs.SetInt("HeartsPickedPerGame", EventTracker.HeartsPickedPerGame);
+		PlayerPrefs.SetInt("HeartsLostPerGame", EventTracker.HeartsLostPerGame);
+		PlayerPrefs.SetInt("HeartsLostTotal", EventTracker.HeartsLostTotal);
 		PlayerPrefs.SetInt("PortalsMissedTotal", EventTracker.PortalsMissedTotal);
 		PlayerPrefs.SetInt("PortalsUsedTotal", EventTracker.PortalsUsedTotal);
 		PlayerPrefs.SetInt("CoinsNotPickedPerGame", EventTracker.CoinsNotPickedPerGame);
@@ -120,6 +124,9 @@ public class EventTracker : MonoBehaviour {
 		EventTracker.DodgeMovesTotal = PlayerPrefs.GetInt("DodgeMovesTotal");
 		EventTracker.DodgeMovesPerGame = PlayerPrefs.GetInt("DodgeMovesPerGame");
 		EventTracker.HeartsPickedTotal = PlayerPrefs.GetInt("HeartsPickedTotal");
+		EventTracker.HeartsPickedPerGame = PlayerPrefs.GetInt("HeartsPickedPerGame");
+		EventTracker.HeartsLostPerGame = PlayerPrefs.GetInt("HeartsLostPerGame");
+		EventTracker.HeartsLostTotal = PlayerPrefs.GetInt("HeartsLostTotal");
 		EventTracker.PortalsMissedTotal = PlayerPrefs.GetInt("PortalsMissedTotal");
 		EventTracker.PortalsUsedTotal = PlayerPrefs.GetInt("PortalsUsedTotal");
 		EventTracker.CoinsNotPickedPerGame = PlayerPrefs.GetInt("CoinsNotPickedPerGame");

@@ -60,7 +60,7 @@ public class FacebookBannerTrack : MonoBehaviour
 				int remaining = 9 - lastName.Length;
 				if(cutProfileName[1].Length > (remaining + 9))
 				{
-					lastName += cutProfileName[1].Substring(0, (remaining + 9) - 1);
+					lastName += cutProfileName[1].Substring(0, Math.Max(0, (remaining + 9) - 1));
 				}
 				else
 				{
@@ -263,7 +263,7 @@ public class FacebookBannerTrack : MonoBehaviour
 							// The player's box takes the time from the map controller, not from
 							// Scores, so it matches the local best.
 							SetProfileBoxData(box, 
-								Sprite.Create(pic, new Rect(0, 0, pic.width, pic.height), new Vector2(0.5f, 0.5f), 1f), 
+								(pic != null) ? Sprite.Create(pic, new Rect(0, 0, pic.width, pic.height), new Vector2(0.5f, 0.5f), 1f) : DefaultAvatar, 
 								ParseFbName(FacebookController.Instance.MyProfile.name),
 								valme);
 						}

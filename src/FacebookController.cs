@@ -179,14 +179,15 @@ public class FacebookController : MonoBehaviour {
 		yield return url;
 
 		www.LoadImageIntoTexture(textFb2);
+		www.Dispose();
 		user.texturePicture = textFb2;
 
 		// MyProfile is already assigned by now, because the download waits at least one frame
-		// after ParseProfileData returns.
-		if(user.id == this.MyProfile.id) {
+		// after ParseProfileData returns; a logout meanwhile clears it and the friends.
+		if(this.MyProfile != null && user.id == this.MyProfile.id) {
 			this.MyProfile.texturePicture = user.texturePicture;
 			Debug.Log("FACEBOOK FOUND MY PROFILE PICTURE");
-		} else {
+		} else if(this.FacebookFriends != null) {
 			foreach(FacebookUser fu in this.FacebookFriends) {
 				if(fu.id == user.id) {
 					fu.texturePicture = user.texturePicture;

@@ -169,6 +169,8 @@ public class GiftBoxUI : MonoBehaviour {
 
 			Debug.Log ("GIFT UI DUPLIACATE COMPLETE");
 			doubleGiftButton.SetActive (false);
+			// A gift doubles once: later videos no longer bring the button back until OnEnable.
+			EventManager.StopListening ("VideoLoaded", VideoLoadedHandler);
 
 			PDSaveManager.Coins += randomCoins;
 			PDSaveManager.prizedCoinsTotal += randomCoins;

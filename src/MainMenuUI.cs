@@ -371,7 +371,7 @@ public class MainMenuUI : MonoBehaviour {
     // Opens the mail client with a support subject line.
     public void SendEmail()
     {
-        Application.OpenURL("mailto:?subject=" + WWW.EscapeURL("Pixel Dodgers support"));
+        Application.OpenURL("mailto:?subject=" + WWW.EscapeURL("Pixel Dodgers support").Replace("+", "%20"));
     }
 
 	public void ResetMainMenuEffects(){

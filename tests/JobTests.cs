@@ -144,6 +144,12 @@ public class JobTests : GameTest
 		PlayToGameOver();
 		Assert.True(Game.canContinue);
 
+		// A video closed before its end continues nothing.
+		MoPub.closeNextVideoEarly = true;
+		Run("call EndlessDodge.ShowContinueVideo", "wait 0.5");
+		Assert.True(Game.canContinue);
+		Assert.Equal(0, Game.CharacterCurrentLives);
+
 		Run("call EndlessDodge.ShowContinueVideo", "wait 0.5");
 		Assert.False(Game.canContinue);
 		Assert.Equal(1, Game.CharacterCurrentLives);
@@ -211,8 +217,14 @@ public class JobTests : GameTest
 		Assert.True(BannerSystem.Instance.BannerMiddleGiftTime.activeSelf);
 		Assert.EndsWith("29 min", BannerSystem.Instance.GiftTimeText.text);
 
+		// The ad hub disabled and enabled again reports the video once; the next video loaded
+		// offers no second doubling.
+		AdsController.Instance.enabled = false;
+		AdsController.Instance.enabled = true;
 		Run("call GiftBoxUI.DuplicateGift", "wait 0.5");
 		Assert.Equal(2 * coins, PDSaveManager.Coins);
+		Assert.True(AdsController.Instance.AdsAvailable);
+		Assert.False(Manager.UIGiftBox.doubleGiftButton.activeSelf);
 	}
 
 	[Fact]
@@ -300,6 +312,14 @@ public class JobTests : GameTest
 		Run("call PixelDodgeManager.ShowSettings", "wait 0.5", "call SettingsButtonFacebook.Toggle", "wait 0.5");
 		Assert.False(Facebook.Unity.FB.IsLoggedIn);
 		Assert.Null(FacebookController.Instance.FacebookFriends);
+
+		// Signed in again, scores that come before the player's picture fill the player's box with
+		// the default avatar.
+		FacebookBannerTrack banner = BannerSystem.Instance.BannerBottomFacebook;
+		FacebookController.Instance.CallLogin();
+		EventManager.TriggerEvent("AWSScoresRetrieved", null);
+		Transform mine = banner.FriendBoxes.Single(b => b.GetChild(1).GetComponent<Text>().text == "Pat Doe");
+		Assert.Equal(banner.DefaultAvatar, mine.GetChild(0).GetComponent<Image>().sprite);
 	}
 
 	[Fact]
@@ -344,6 +364,7 @@ public class JobTests : GameTest
 	{
 		StartPlaying();
 		ShortRun();
+		EventTracker.BestTime = 42;
 		Run("call EndlessDodge.Share", "call EndlessDodge.RestartGame", "wait 0.5");
 		float best = PDSaveManager.topTimeMapSunset;
 		int played = EventTracker.TotalTimePlayed;
@@ -354,5 +375,6 @@ public class JobTests : GameTest
 		Assert.Equal(1, PDSaveManager.gamesPlayedTotal);
 		Assert.Equal(played, EventTracker.TotalTimePlayed);
 		Assert.Equal(1, EventTracker.ShareUsed);
+		Assert.Equal(42, EventTracker.BestTime);
 	}
 }

@@ -5,6 +5,11 @@ public static class MoPub
 {
 	static readonly HashSet<string> loadedAdUnits = new HashSet<string>();
 
+	/// <summary>
+	/// Set by a test: the player closes the next shown video before its end, so it brings no reward.
+	/// </summary>
+	public static bool closeNextVideoEarly;
+
 	public static void initializeRewardedVideo()
 	{
 	}
@@ -19,8 +24,8 @@ public static class MoPub
 	}
 
 	/// <summary>
-	/// A loaded video is shown, watched to the end (reward) and closed; it must be requested
-	/// again before the next show. Without a loaded video it fails to play.
+	/// A loaded video is shown, watched to the end (reward) unless closed early, and closed; it
+	/// must be requested again before the next show. Without a loaded video it fails to play.
 	/// </summary>
 	public static void showRewardedVideo(string adUnitId)
 	{
@@ -30,7 +35,9 @@ public static class MoPub
 			return;
 		}
 		MoPubManager.RaiseRewardedVideoShown(adUnitId);
-		MoPubManager.RaiseRewardedVideoReceivedReward(new MoPubManager.RewardedVideoData(adUnitId, MoPubManager.REWARD_CURRENCY, MoPubManager.REWARD_AMOUNT));
+		if (!closeNextVideoEarly)
+			MoPubManager.RaiseRewardedVideoReceivedReward(new MoPubManager.RewardedVideoData(adUnitId, MoPubManager.REWARD_CURRENCY, MoPubManager.REWARD_AMOUNT));
+		closeNextVideoEarly = false;
 		MoPubManager.RaiseRewardedVideoClosed(adUnitId);
 	}
 }

@@ -213,7 +213,7 @@ namespace UnityEngine
 	}
 
 	// Reads file:// addresses and plain paths at once; any other address fails with an error.
-	public class WWW
+	public class WWW : IDisposable
 	{
 		internal byte[] bytes;
 		public string error { get; private set; }
@@ -230,6 +230,8 @@ namespace UnityEngine
 
 		// No image decoder here: the texture keeps its pixels.
 		public void LoadImageIntoTexture(Texture2D tex) { }
+
+		public void Dispose() { bytes = null; }
 
 		public static string EscapeURL(string s) { return System.Net.WebUtility.UrlEncode(s); }
 	}
