@@ -62,7 +62,7 @@ public class BannerSystem : MonoBehaviour
 
 	/// <summary>
 	/// Ads may have become unavailable since the banners were chosen, so a top banner that needs a
-	/// video is hidden on re-enable.
+	/// video is hidden on re-enable and the panel moves up as ShowBanners does for an empty top track.
 	/// </summary>
 	void OnEnable()
 	{
@@ -72,6 +72,8 @@ public class BannerSystem : MonoBehaviour
 			if(AdsController.Instance.AdsAvailable == false)
 			{
 				HideTrack1();
+				CurrentTrack1 = TRACK_TYPE.NONE;
+				transform.position = new Vector3(0f, (CurrentTrack2 == TRACK_TYPE.NONE) ? 236f : MovePositionY, 0f);
 			}
 		}
 	}
@@ -214,6 +216,7 @@ public class BannerSystem : MonoBehaviour
 	{
 		BannerBottomWinAPrice.SetActive(false);
 		BannerBottomFacebook.gameObject.SetActive(false);
+		BannerBottomUpgrade.SetActive(false);
 	}
 	
 	public void ShowTrackWinAPrize()

@@ -59,8 +59,10 @@ public class MissionManager : MonoBehaviour {
 			}
 		}
 
-		// Throws when every mission is completed, because CurrentMission stays null.
-		Debug.Log ("MISSION: " + CurrentMission.MissionType + " " + CurrentMission.MissionGold);
+		// CurrentMission stays null when every mission is completed.
+		if (CurrentMission != null) {
+			Debug.Log ("MISSION: " + CurrentMission.MissionType + " " + CurrentMission.MissionGold);
+		}
 	}
 
 	public bool IsMissionAvailableToShow () {
@@ -105,10 +107,12 @@ public class MissionManager : MonoBehaviour {
 	}
 
 	void CheckMissionCompleted () {
-		// When the last mission completes, no incomplete one is left, so CurrentMission keeps
-		// pointing at it.
-		if (PDSaveManager.currentMissionGoldCount >= CurrentMission.MissionGold) {
+		// When the last mission completes, no incomplete one is left, so CurrentMission becomes
+		// null. The counter restarts for the next mission, and the completion is saved at once.
+		if (CurrentMission != null && PDSaveManager.currentMissionGoldCount >= CurrentMission.MissionGold) {
 			CurrentMission.IsCompleted = true;
+			PDSaveManager.currentMissionGoldCount = 0;
+			SaveMissionData ();
 
 			// An earlier uncollected win is not replaced; the new completion waits until that one
 			// is collected.
@@ -116,6 +120,7 @@ public class MissionManager : MonoBehaviour {
 				WonMission = CurrentMission;
 			}
 
+			CurrentMission = null;
 			foreach (MissionV2 msnGold in AvailableMissions) {
 				if (msnGold.IsCompleted == false) {
 					CurrentMission = msnGold;
@@ -126,66 +131,66 @@ public class MissionManager : MonoBehaviour {
 	}
 
 	void MissionCoinReceived (GameEventArg e) {
-		// Every handler expects a PDGameCoinEvent and adds its amount only when the current
-		// mission type matches.
+		// Every handler expects a PDGameCoinEvent and adds its amount only when there is a current
+		// mission and its type matches.
 		PDGameCoinEvent evt = e as PDGameCoinEvent;
-		if (CurrentMission.MissionType == MissionV2.MISSION_TYPE.COINS) {
+		if (CurrentMission != null && CurrentMission.MissionType == MissionV2.MISSION_TYPE.COINS) {
 			PDSaveManager.currentMissionGoldCount += evt.amount;
 		}
 	}
 
 	void MissionPortalReceived (GameEventArg e) {
 		PDGameCoinEvent evt = e as PDGameCoinEvent;
-		if (CurrentMission.MissionType == MissionV2.MISSION_TYPE.PORTALS) {
+		if (CurrentMission != null && CurrentMission.MissionType == MissionV2.MISSION_TYPE.PORTALS) {
 			PDSaveManager.currentMissionGoldCount += evt.amount;
 		}
 	}
 
 	void MissionHeartReceived (GameEventArg e) {
 		PDGameCoinEvent evt = e as PDGameCoinEvent;
-		if (CurrentMission.MissionType == MissionV2.MISSION_TYPE.HEARTS) {
+		if (CurrentMission != null && CurrentMission.MissionType == MissionV2.MISSION_TYPE.HEARTS) {
 			PDSaveManager.currentMissionGoldCount += evt.amount;
 		}
 	}
 	
 	void MissionShieldReceived (GameEventArg e) {
 		PDGameCoinEvent evt = e as PDGameCoinEvent;
-		if (CurrentMission.MissionType == MissionV2.MISSION_TYPE.SHIELD) {
+		if (CurrentMission != null && CurrentMission.MissionType == MissionV2.MISSION_TYPE.SHIELD) {
 			PDSaveManager.currentMissionGoldCount += evt.amount;
 		}
 	}
 	
 	void MissionChestReceived (GameEventArg e) {
 		PDGameCoinEvent evt = e as PDGameCoinEvent;
-		if (CurrentMission.MissionType == MissionV2.MISSION_TYPE.CHESTS) {
+		if (CurrentMission != null && CurrentMission.MissionType == MissionV2.MISSION_TYPE.CHESTS) {
 			PDSaveManager.currentMissionGoldCount += evt.amount;
 		}
 	}
 	
 	void MissionBadShroomReceived (GameEventArg e) {
 		PDGameCoinEvent evt = e as PDGameCoinEvent;
-		if (CurrentMission.MissionType == MissionV2.MISSION_TYPE.BAD_MUSHROOM) {
+		if (CurrentMission != null && CurrentMission.MissionType == MissionV2.MISSION_TYPE.BAD_MUSHROOM) {
 			PDSaveManager.currentMissionGoldCount += evt.amount;
 		}
 	}
 	
 	void MissionGoldShroomReceived (GameEventArg e) {
 		PDGameCoinEvent evt = e as PDGameCoinEvent;
-		if (CurrentMission.MissionType == MissionV2.MISSION_TYPE.GOLD_MUSHROOM) {
+		if (CurrentMission != null && CurrentMission.MissionType == MissionV2.MISSION_TYPE.GOLD_MUSHROOM) {
 			PDSaveManager.currentMissionGoldCount += evt.amount;
 		}
 	}
 	
 	void MissionFreezeReceived (GameEventArg e) {
 		PDGameCoinEvent evt = e as PDGameCoinEvent;
-		if (CurrentMission.MissionType == MissionV2.MISSION_TYPE.FREEZES) {
+		if (CurrentMission != null && CurrentMission.MissionType == MissionV2.MISSION_TYPE.FREEZES) {
 			PDSaveManager.currentMissionGoldCount += evt.amount;
 		}
 	}
 	
 	void MissionDodgeReceived (GameEventArg e) {
 		PDGameCoinEvent evt = e as PDGameCoinEvent;
-		if (CurrentMission.MissionType == MissionV2.MISSION_TYPE.DODGES) {
+		if (CurrentMission != null && CurrentMission.MissionType == MissionV2.MISSION_TYPE.DODGES) {
 			PDSaveManager.currentMissionGoldCount += evt.amount;
 		}
 	}

@@ -59,16 +59,13 @@ public class PixelDodgeUI : MonoBehaviour
 		EventManager.StartListening("MapUnlocked",OnMapUnlocked);
 	}
 	
-	/// <summary>
-	/// PDUIChangeState is not removed here, so HandleStateChanged stays registered after the
-	/// component is disabled.
-	/// </summary>
 	void OnDisable ()
 	{
 		EventManager.StopListening("PDTimeChange",HandleTimeChange);
 		EventManager.StopListening("PDCoinReceived",HandleCoinReceived);
 		EventManager.StopListening("PDHeartReceived",HandleHeartReceived);
 		EventManager.StopListening("PDHeartLost",HandleHeartLost);
+		EventManager.StopListening("PDUIChangeState",HandleStateChanged);
 		EventManager.StopListening("PDGameOver",HandleGameOver);
 		EventManager.StopListening("PDGameStarted",HandleGameStarted);
 		EventManager.StopListening("PDGameContinued",HandleGameContinued);
@@ -212,7 +209,7 @@ public class PixelDodgeUI : MonoBehaviour
 
 			EndlessDodge.Instance.AwardGameOverStarCoin(coinStartPosition, totalCoinsToReceive);
 
-			AwardedGameOverCoins = totalCoinsToReceive;
+			AwardedGameOverCoins += totalCoinsToReceive;
 
 			// The delay grows with the coin count, 0.1 seconds per coin, so the coin animation can
 			// finish before the popups appear.

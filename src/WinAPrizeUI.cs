@@ -87,9 +87,8 @@ public class WinAPrizeUI : MonoBehaviour {
 				im.color = new Color(im.color.r, im.color.g, im.color.b, im.color.a - 0.2f);
 			}
 
-			// The stop check reads the material colour of the first part, not the Image colour
-			// that the loop lowers.
-			if(MaquinolaImageParts[0].material.color.a <= 0)
+			// The stop check reads the Image colour of the first part, which the loop lowers.
+			if(MaquinolaImageParts[0].color.a <= 0)
 			{
 				IsMaquinolaFadingOut = false;
 			}
@@ -195,9 +194,10 @@ public class WinAPrizeUI : MonoBehaviour {
 			UpdatePurchaseButton ();
 
 			// After a prize has been shown the machine is hidden, so it is rebuilt before the
-			// lever animation plays.
+			// lever animation plays; Reset shows the back button, so it is hidden again.
 			if (!Maquinola.activeSelf) {
 				Reset ();
+				BtnBack.gameObject.SetActive(false);
 			}
 			//hide btn open
 			openBtn.SetActive (false);
@@ -330,8 +330,8 @@ public class WinAPrizeUI : MonoBehaviour {
 	public void ShowChar()
 	{
 		// Draws characters again until one fits the rule for the current prize count. With fewer
-		// than 2 prizes won, only locked characters are accepted; at exactly 2, only unlocked
-		// ones; from 3 on, any character. The loop never ends if no character fits.
+		// than 2 prizes won, only locked characters are accepted while any is left; at exactly 2,
+		// only unlocked ones; from 3 on, or with every character owned, any character.
 		int selectedChar = -1;
 		DodgerPlayer prize = null;
 
@@ -340,7 +340,7 @@ public class WinAPrizeUI : MonoBehaviour {
 			selectedChar = Random.Range(0, CharacterControl.Instance.Characters.Length);
 			prize = CharacterControl.Instance.Characters[selectedChar].GetComponent<DodgerPlayer>();
 			
-			if(PDSaveManager.prizedUnlocked < 2)//si todavía tiene personajes para desbloquear
+			if(PDSaveManager.prizedUnlocked < 2 && !CharacterControl.Instance.HasAllCharacters())//si todavía tiene personajes para desbloquear
 			{
 				if(CharacterControl.Instance.IsCharacterUNLocked(prize.Type))
 					selectedChar = -1;

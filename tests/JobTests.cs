@@ -32,6 +32,12 @@ public class JobTests : GameTest
 		Assert.Equal("UID: " + PlayGamesPlatform.Instance.GetUserId(), menu.user_id_text.text);
 		Run("call MainMenuUI.TapToStart", "wait 0.5");
 		Assert.Equal("42", Manager.gameUI.game_ui_top_time.text);
+
+		// A disabled HUD no longer follows the state changes.
+		Boot();
+		Manager.gameUI.enabled = false;
+		Run("call MainMenuUI.TapToStart", "wait 0.5");
+		Assert.False(Manager.gameUI.game_ui.activeSelf);
 	}
 
 	[Fact]
@@ -235,6 +241,15 @@ public class JobTests : GameTest
 		Run("call WinAPrizeUI.StartWithPlayer", "wait 1");
 		Assert.Equal(name, CharacterControl.Instance.CurrentCharacter.Name);
 		Assert.True(CharacterControl.Instance.IsCharacterUNLocked(CharacterControl.Instance.CurrentCharacter.Type));
+
+		// With every character owned a prize is a repeat; opening the next one hides the back button.
+		Saved(() => { PDSaveManager.Coins = 1000; foreach (GameObject c in CharacterControl.Instance.Characters) CharacterControl.Instance.UnlockCharacter(c.GetComponent<DodgerPlayer>().Type); });
+		Run("call MainMenuUI.TapToStart", "wait 0.5");
+		ShortRun();
+		Run("call PixelDodgeManager.ShowWinPrize", "wait 0.5", "call WinAPrizeUI.OpenPrize", "wait 2.5", "call WinAPrizeUI.ShowPrizedCharacter");
+		Assert.Equal(2, PDSaveManager.prizedUnlocked);
+		Run("call WinAPrizeUI.OpenPrize", "wait 0.5");
+		Assert.False(Manager.UIWinAPrize.BtnBack.gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -333,6 +348,8 @@ public class JobTests : GameTest
 		Assert.Equal(BannerSystem.TRACK_TYPE.FREE_GIFT, banners.CurrentTrack2);
 		Assert.Equal(BannerSystem.TRACK_TYPE.WIN_A_PRIZE, banners.CurrentTrack3);
 		Assert.True(banners.BannerMiddleGift.activeSelf && banners.BannerBottomWinAPrice.activeSelf);
+		Run("call BannerSystem.ShowTrackUpgradeStore", "call BannerSystem.ShowBanners");
+		Assert.False(banners.BannerBottomUpgrade.activeSelf);
 
 		Run("call BannerSystem.GoToStore", "wait 1");
 		Assert.True(Manager.StoreUI.gameObject.activeSelf);

@@ -291,6 +291,24 @@ public class RuleTests : GameTest
 		Assert.False(missions.IsMissionToCollect());
 		Assert.Equal(0, PDSaveManager.currentMissionGoldCount);
 		Assert.Equal(1, PlayerPrefs.GetInt("Mission" + first.MissionId + "_WasRewardCollected"));
+
+		// A count past the goal completes only the current mission.
+		MissionV2 second = missions.CurrentMission;
+		EventManager.TriggerEvent(MissionEvent(second.MissionType), new PDGameCoinEvent { amount = 2 * second.MissionGold });
+		Assert.True(missions.IsMissionToCollect());
+		MissionV2 third = missions.CurrentMission;
+		Assert.True(missions.IsMissionToCollect());
+		Assert.False(third.IsCompleted);
+
+		// The last mission, once collected, is not won again, and events after it are ignored.
+		Saved(() => { foreach (MissionV2 m in MissionManager.Instance.AvailableMissions.SkipLast(1)) { m.IsCompleted = m.WasRewardCollected = true; m.SaveMissionData(); } });
+		missions = MissionManager.Instance;
+		MissionV2 last = missions.CurrentMission;
+		EventManager.TriggerEvent(MissionEvent(last.MissionType), new PDGameCoinEvent { amount = last.MissionGold });
+		Assert.True(missions.IsMissionToCollect());
+		missions.CollectMission();
+		EventManager.TriggerEvent(MissionEvent(last.MissionType), new PDGameCoinEvent { amount = last.MissionGold });
+		Assert.False(missions.IsMissionToCollect());
 	}
 
 	// The friends' banner ranks everyone by time and keeps five around the player: two on each side,
