@@ -17,5 +17,6 @@ public class ExposeSorting : MonoBehaviour {
 	/// </summary>
 	void Update () {
 		GetComponent<Renderer> ().sortingOrder = this.sortingOrder;
+		GetComponent<Renderer> ().sortingLayerName = this.sortingLayer;
 	}
 }

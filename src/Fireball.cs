@@ -170,8 +170,8 @@ public class Fireball : MonoBehaviour
 
         boostEmblem.material.color = new Color(boostEmblem.material.color.r, boostEmblem.material.color.g, boostEmblem.material.color.b, 0);
 
-        AdditionalAnim.GetComponent<Animator>().SetTrigger("fireball");
         AdditionalAnim.gameObject.SetActive(true);
+        AdditionalAnim.GetComponent<Animator>().SetTrigger("fireball");
 
 		isWearingOff = true;
         isWearingOffEffectIncreasing = true;
@@ -183,9 +183,10 @@ public class Fireball : MonoBehaviour
         AdditionalAnim.gameObject.SetActive(false);
 
 
-        // This local shadows the sr field, though it reads the same object's renderer.
+        // This local shadows the sr field, though it reads the same object's renderer. Every caller
+        // is a reset, so the sprite stays hidden until the next Update shows it.
         SpriteRenderer sr = transform.GetComponent<SpriteRenderer>();
-        sr.material.color = new Color(sr.material.color.r, sr.material.color.g, sr.material.color.b, 1);
+        sr.material.color = new Color(sr.material.color.r, sr.material.color.g, sr.material.color.b, 0);
 
     }
 

@@ -159,14 +159,14 @@ public class LevelDifficulty
     public int GetStarsWon(float time)
     {
         float extraSeconds = 0;
-        // Later maps need extra seconds per star: +10 for desert and forest, +20 for mountain and
-        // space, +30 in endless.
-        if (PixelDodgeManager.Instance.MapController.CurrentMap == MapController.MAP_NAME.DESERT || PixelDodgeManager.Instance.MapController.CurrentMap == MapController.MAP_NAME.FOREST)
+        // Later maps need extra seconds per star: +30 in endless whatever arena it is on, else +10
+        // for desert and forest, +20 for mountain and space.
+        if (PDSaveManager.IsPlayingEndless)
+            extraSeconds = 30;
+        else if (PixelDodgeManager.Instance.MapController.CurrentMap == MapController.MAP_NAME.DESERT || PixelDodgeManager.Instance.MapController.CurrentMap == MapController.MAP_NAME.FOREST)
             extraSeconds = 10;
         else if (PixelDodgeManager.Instance.MapController.CurrentMap == MapController.MAP_NAME.MOUNTAIN || PixelDodgeManager.Instance.MapController.CurrentMap == MapController.MAP_NAME.SPACE)
             extraSeconds = 20;
-        else if (PDSaveManager.IsPlayingEndless)
-            extraSeconds = 30;
 
         // Thresholds 15, 30, 60, 200 and 300 seconds plus the extra; on desert 45 seconds earns 2
         // stars.

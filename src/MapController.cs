@@ -305,14 +305,13 @@ public class MapController : MonoBehaviour
 
 	/// <summary>
 	/// Overwrites without comparing, so the caller must pass only a time that beats the stored one.
-	/// In endless mode the universal time and the current arena's time are both written.
+	/// In endless mode only the universal time is written; the current arena's time is kept.
 	/// </summary>
 	public void SaveTopTime(float timer)
 	{
 		if(PDSaveManager.IsPlayingEndless)
 			PDSaveManager.topTimeMapUniversal = timer;
-		
-		switch (CurrentMap)
+		else switch (CurrentMap)
 		{
 			case MAP_NAME.SUNSET:
 			{

@@ -121,6 +121,7 @@ public class Rain : MonoBehaviour {
 		foreach (RainSplash splash in Splashes) {
 			splash.TurnOff ();
 		}
+		GettingDark = false;
 		GettingClear = true;
 	}
 

@@ -53,14 +53,14 @@ public class RainSplash : MonoBehaviour {
 		if (IsOn) {
 			if(PixelDodgeManager.Instance != null && PixelDodgeManager.Instance.MapController.Platform.gameObject.activeSelf)
 			{
-				if(!gameObject.activeSelf)
+				if(!GetComponent<Renderer>().enabled)
 				{
-					gameObject.SetActive(true);
+					GetComponent<Renderer>().enabled = true;
 				}
 			}
 			else
 			{
-				gameObject.SetActive(false);
+				GetComponent<Renderer>().enabled = false;
 			}
 		}
 	}

@@ -80,6 +80,12 @@ public class JobTests : GameTest
 		Assert.True(over == null);
 		Assert.True(Manager.MenuUI.gameObject.activeSelf);
 		Assert.Equal(best, PDSaveManager.topTimeMapSunset);
+
+		// An endless run saves the universal best and leaves the arena's own record.
+		StartPlaying(() => { PDSaveManager.isMapUniversalLocked = false; PDSaveManager.IsPlayingEndless = true; PDSaveManager.topTimeMapSpace = 500; });
+		ShortRun();
+		Assert.Equal(3f, PDSaveManager.topTimeMapUniversal);
+		Assert.Equal(500f, PDSaveManager.topTimeMapSpace);
 	}
 
 	[Theory]
@@ -111,6 +117,15 @@ public class JobTests : GameTest
 		Assert.True(wall.IsOn);
 		Run("swipe right", "wait 1");
 		Assert.False(wall.IsOn);
+
+		// Rain stopped while the clouds darken never starts; a rain's splash shows again after the
+		// platform hides and comes back.
+		Rain rain = Manager.MapController.rain;
+		Run("call Rain.MakeRain", "wait 1", "call Rain.StopRain", "wait 20");
+		Assert.False(rain.gameObject.activeSelf);
+		Assert.False(rain.Splashes[0].gameObject.activeSelf);
+		Run("call Rain.MakeRain", "wait 17", "call MapController.HidePlatform", "wait 0.5", "call MapController.ShowPlatform", "wait 0.5");
+		Assert.True(rain.Splashes[0].gameObject.activeInHierarchy && rain.Splashes[0].GetComponent<SpriteRenderer>().enabled);
 	}
 
 	[Fact]

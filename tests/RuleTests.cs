@@ -43,6 +43,7 @@ public class RuleTests : GameTest
 	[InlineData(MAP_NAME.SPACE, false, 80f, 3)]
 	[InlineData(MAP_NAME.SUNSET, true, 44.9f, 0)]
 	[InlineData(MAP_NAME.SUNSET, true, 45f, 1)]
+	[InlineData(MAP_NAME.SPACE, true, 44.9f, 0)]
 	public void StarsNeedMoreSecondsOnLaterMapsAndInEndless(MAP_NAME map, bool endless, float time, int stars)
 	{
 		Boot();
