@@ -304,38 +304,39 @@ public class MapController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Overwrites without comparing, so the caller must pass only a time that beats the stored one.
-	/// In endless mode only the universal time is written; the current arena's time is kept.
+	/// The caller passes only a time that beats the stored one. In endless mode that is the universal
+	/// time, so the current arena's time is written too only where the run beats it.
 	/// </summary>
 	public void SaveTopTime(float timer)
 	{
 		if(PDSaveManager.IsPlayingEndless)
 			PDSaveManager.topTimeMapUniversal = timer;
-		else switch (CurrentMap)
+		
+		switch (CurrentMap)
 		{
 			case MAP_NAME.SUNSET:
 			{
-				PDSaveManager.topTimeMapSunset = timer;
+				PDSaveManager.topTimeMapSunset = Mathf.Max(PDSaveManager.topTimeMapSunset, timer);
 			} break;
 			case MAP_NAME.CITY:
 			{
-				PDSaveManager.topTimeMapCity = timer;
+				PDSaveManager.topTimeMapCity = Mathf.Max(PDSaveManager.topTimeMapCity, timer);
 			} break;
 			case MAP_NAME.DESERT:
 			{
-				PDSaveManager.topTimeMapDesert = timer;
+				PDSaveManager.topTimeMapDesert = Mathf.Max(PDSaveManager.topTimeMapDesert, timer);
 			} break;
 			case MAP_NAME.FOREST:
 			{
-				PDSaveManager.topTimeMapForest = timer;
+				PDSaveManager.topTimeMapForest = Mathf.Max(PDSaveManager.topTimeMapForest, timer);
 			} break;
 			case MAP_NAME.MOUNTAIN:
 			{
-				PDSaveManager.topTimeMapMountain = timer;
+				PDSaveManager.topTimeMapMountain = Mathf.Max(PDSaveManager.topTimeMapMountain, timer);
 			} break;
 			case MAP_NAME.SPACE:
 			{
-				PDSaveManager.topTimeMapSpace = timer;
+				PDSaveManager.topTimeMapSpace = Mathf.Max(PDSaveManager.topTimeMapSpace, timer);
 			} break;
 		}
 		// Runs after every save, including endless runs.

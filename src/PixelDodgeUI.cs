@@ -207,7 +207,8 @@ public class PixelDodgeUI : MonoBehaviour
 			// stars twice.
 			totalCoinsToReceive -= AwardedGameOverCoins;
 
-			EndlessDodge.Instance.AwardGameOverStarCoin(coinStartPosition, totalCoinsToReceive);
+			if (totalCoinsToReceive > 0)
+				EndlessDodge.Instance.AwardGameOverStarCoin(coinStartPosition, totalCoinsToReceive);
 
 			AwardedGameOverCoins += totalCoinsToReceive;
 

@@ -186,8 +186,12 @@ public class JobTests : GameTest
 		Run("wait 3.5");
 		Assert.False(Game.isGameOver);
 
+		// The stars of the first game over were paid: no new star, no new coin.
+		int stars = Game.levelDifficulty.GetStarsWon(Game.timer), coins = PDSaveManager.Coins;
 		PlayToGameOver();
 		Assert.False(BannerSystem.Instance.BannerTopContinue.activeSelf);
+		Assert.Equal(stars, Game.levelDifficulty.GetStarsWon(Game.timer));
+		Assert.Equal(coins, PDSaveManager.Coins);
 	}
 
 	[Fact]
