@@ -297,9 +297,7 @@ public class RuleTests : GameTest
 		MissionV2 second = missions.CurrentMission;
 		EventManager.TriggerEvent(MissionEvent(second.MissionType), new PDGameCoinEvent { amount = 2 * second.MissionGold });
 		Assert.True(missions.IsMissionToCollect());
-		MissionV2 third = missions.CurrentMission;
-		Assert.True(missions.IsMissionToCollect());
-		Assert.False(third.IsCompleted);
+		Assert.False(missions.CurrentMission.IsCompleted);
 
 		// The last mission, once collected, is not won again, and events after it are ignored.
 		Saved(() => { foreach (MissionV2 m in MissionManager.Instance.AvailableMissions.SkipLast(1)) { m.IsCompleted = m.WasRewardCollected = true; m.SaveMissionData(); } });
