@@ -58,15 +58,15 @@ public class CityWall : MonoBehaviour {
 		this.transform.GetChild(0).GetComponent<Animator>().SetBool("end", true);
 
 		// The looped electric sound stops only when no wall in the map is still on.
-		bool allOff = false;
+		bool anyOn = false;
 		foreach(CityWall w in PixelDodgeManager.Instance.MapController.CityWalls) {
 			if(w.IsOn) {
-				allOff = true;
+				anyOn = true;
 
 			}
 		}
 
-		if(!allOff)
+		if(!anyOn)
 			SoundController.Instance.StopLoopedEffect();
 	}
 
