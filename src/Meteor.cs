@@ -4,7 +4,7 @@ public class Meteor : MonoBehaviour {
 
 	public float speed;
 	public float spawnY;
-	float minX = 850f;
+	float maxX = 850f;
 	float spawnX = -850f;
 	
 	// Use this for initialization
@@ -19,7 +19,7 @@ public class Meteor : MonoBehaviour {
 		transform.Translate(speed * Time.deltaTime, speed * Time.deltaTime * -1,0);
 
 		// Once past x 850 it jumps back to the left edge at spawnY and crosses again.
-		if (transform.position.x > minX) {
+		if (transform.position.x > maxX) {
 			transform.position = new Vector3 (spawnX, spawnY, 0);
 		}
 	}
