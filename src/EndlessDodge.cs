@@ -1651,7 +1651,7 @@ public class EndlessDodge : MonoBehaviour
 			Invoke ("ResetJumpPuff", .29f);
 			// One hop is one tile, 195 units, based on the current world position. That position
 			// is snapped in RunCompleted so that rounding errors do not build up.
-			playerFinalPosition = new Vector3 (((CharacterControl.Instance.CurrentCharacter.transform.position.x) - 195), CharacterControl.Instance.CurrentCharacter.transform.position.y, CharacterControl.Instance.CurrentCharacter.transform.position.z);
+			playerFinalPosition = new Vector3 (((CharacterControl.Instance.CurrentCharacter.transform.position.x) - MapController.PLATFORM_STEP), CharacterControl.Instance.CurrentCharacter.transform.position.y, CharacterControl.Instance.CurrentCharacter.transform.position.z);
 			HOTween.To (CharacterControl.Instance.CurrentCharacter.transform, MOVE_SPEED, new TweenParms ().Prop ("position", playerFinalPosition).OnComplete (RunCompleted));
 			CharacterControl.Instance.CurrentCharacter.AnimateRun ();
 
@@ -1671,7 +1671,7 @@ public class EndlessDodge : MonoBehaviour
 			CharacterJumpPuff.transform.position = CharacterControl.Instance.CurrentCharacter.transform.position;
 			CharacterJumpPuff.gameObject.SetActive (true);
 			Invoke ("ResetJumpPuff", .25f);
-			playerFinalPosition = new Vector3 (((CharacterControl.Instance.CurrentCharacter.transform.position.x) + 195), CharacterControl.Instance.CurrentCharacter.transform.position.y, CharacterControl.Instance.CurrentCharacter.transform.position.z);
+			playerFinalPosition = new Vector3 (((CharacterControl.Instance.CurrentCharacter.transform.position.x) + MapController.PLATFORM_STEP), CharacterControl.Instance.CurrentCharacter.transform.position.y, CharacterControl.Instance.CurrentCharacter.transform.position.z);
 			HOTween.To (CharacterControl.Instance.CurrentCharacter.transform, MOVE_SPEED, new TweenParms ().Prop ("position", playerFinalPosition).OnComplete (RunCompleted));
 			CharacterControl.Instance.CurrentCharacter.AnimateRun ();
 
@@ -1694,7 +1694,7 @@ public class EndlessDodge : MonoBehaviour
 			Invoke ("ResetJumpPuff", .25f);
 			// z rises by one per row upward and falls by one downward. This keeps the character
 			// layered by row, in line with the portal depths.
-			playerFinalPosition = new Vector3 ((CharacterControl.Instance.CurrentCharacter.transform.position.x), (CharacterControl.Instance.CurrentCharacter.transform.position.y + 195), CharacterControl.Instance.CurrentCharacter.transform.position.z + 1);
+			playerFinalPosition = new Vector3 ((CharacterControl.Instance.CurrentCharacter.transform.position.x), (CharacterControl.Instance.CurrentCharacter.transform.position.y + MapController.PLATFORM_STEP), CharacterControl.Instance.CurrentCharacter.transform.position.z + 1);
 			HOTween.To (CharacterControl.Instance.CurrentCharacter.transform, MOVE_SPEED, new TweenParms ().Prop ("position", playerFinalPosition).OnComplete (RunCompleted));
 			CharacterControl.Instance.CurrentCharacter.AnimateRun ();
 
@@ -1714,7 +1714,7 @@ public class EndlessDodge : MonoBehaviour
 			CharacterJumpPuff.transform.position = CharacterControl.Instance.CurrentCharacter.transform.position;
 			CharacterJumpPuff.gameObject.SetActive (true);
 			Invoke ("ResetJumpPuff", .25f);
-			playerFinalPosition = new Vector3 ((CharacterControl.Instance.CurrentCharacter.transform.position.x), (CharacterControl.Instance.CurrentCharacter.transform.position.y - 195), CharacterControl.Instance.CurrentCharacter.transform.position.z - 1);
+			playerFinalPosition = new Vector3 ((CharacterControl.Instance.CurrentCharacter.transform.position.x), (CharacterControl.Instance.CurrentCharacter.transform.position.y - MapController.PLATFORM_STEP), CharacterControl.Instance.CurrentCharacter.transform.position.z - 1);
 			HOTween.To (CharacterControl.Instance.CurrentCharacter.transform, MOVE_SPEED, new TweenParms ().Prop ("position", playerFinalPosition).OnComplete (RunCompleted));
 			CharacterControl.Instance.CurrentCharacter.AnimateRun ();
 
