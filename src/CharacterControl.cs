@@ -55,14 +55,14 @@ public class CharacterControl : MonoBehaviour {
 
     public bool HasAllCharacters()
     {
-        int num = 0;
+        int unlockedCount = 0;
         foreach (GameObject ch in this.Characters)
         {
-            if (IsCharacterUNLocked(ch.GetComponent<DodgerPlayer>().Type)) num++;
+            if (IsCharacterUNLocked(ch.GetComponent<DodgerPlayer>().Type)) unlockedCount++;
         }
         // True only when every prefab in Characters is unlocked; duplicate types count once per
         // entry.
-        return num== this.Characters.Length;
+        return unlockedCount== this.Characters.Length;
     }
 
 
@@ -83,21 +83,21 @@ public class CharacterControl : MonoBehaviour {
 
     public void CheckUnlockedCharacterAchievement()
     {
-        int num = 0;
+        int unlockedCount = 0;
         foreach(GameObject ch in Instance.Characters)
         {
-            if (IsCharacterUNLocked(ch.GetComponent<DodgerPlayer>().Type)) num++;
+            if (IsCharacterUNLocked(ch.GetComponent<DodgerPlayer>().Type)) unlockedCount++;
         }
 
         // Thresholds are cumulative, so reaching 12 also grants the 3, 5 and 10 achievements
         // again.
-        if(num >= 3)
+        if(unlockedCount >= 3)
             PlayServices.Instance.UnlockAchievement(Achievements.The3Musketeers);
-        if(num >= 5)
+        if(unlockedCount >= 5)
             PlayServices.Instance.UnlockAchievement(Achievements.NiceSet);
-        if(num >= 10)
+        if(unlockedCount >= 10)
             PlayServices.Instance.UnlockAchievement(Achievements.GreatTeam);
-        if(num >= 12)
+        if(unlockedCount >= 12)
             PlayServices.Instance.UnlockAchievement(Achievements.TheCollector);
     }
 
