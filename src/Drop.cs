@@ -14,7 +14,7 @@ public class Drop : MonoBehaviour {
 	Vector3 origin = Vector3.zero;
 
 	float baseTimeDrop = 0.6f;
-	float baseMoveRight = 500.0f;
+	float baseMoveLeft = 500.0f;
 
 
 	void Start () 
@@ -42,7 +42,7 @@ public class Drop : MonoBehaviour {
 		// The speed is constant: the full 2200 height takes 0.6 s and drifts 500 left. From y = 0
 		// the distance is 1100, giving 0.3 s and 250 left.
 		float time = this.baseTimeDrop * distance / this.totalHeight;
-		float drift = this.baseMoveRight * distance / this.totalHeight;
+		float drift = this.baseMoveLeft * distance / this.totalHeight;
 
 		Vector3 end = new Vector3(origin.x - drift, this.bottom, origin.z);
 		HOTween.To(transform, time, new TweenParms().Prop("position", end).OnComplete(RainDropped).Ease(EaseType.Linear));
