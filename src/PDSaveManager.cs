@@ -129,13 +129,13 @@ public class PDSaveManager
 
         // Best times are stored as whole hundredths of a second. For example 12.34 is saved as
         // 1234 and loads back as 12.34.
-        topTimeMapSunset = ((float)PlayerPrefs.GetInt("topTimeMapSunset")) / 100f;
-        topTimeMapCity = ((float)PlayerPrefs.GetInt("topTimeMapCity")) / 100f;
-        topTimeMapDesert = ((float)PlayerPrefs.GetInt("topTimeMapDesert")) / 100f;
-        topTimeMapForest = ((float)PlayerPrefs.GetInt("topTimeMapForest")) / 100f;
-        topTimeMapMountain = ((float)PlayerPrefs.GetInt("topTimeMapMountain")) / 100f;
-        topTimeMapSpace = ((float)PlayerPrefs.GetInt("topTimeMapSpace")) / 100f;
-        topTimeMapUniversal = ((float)PlayerPrefs.GetInt("topTimeMapUniversal")) / 100f;
+        topTimeMapSunset = PlayerPrefs.GetInt("topTimeMapSunset") / 100f;
+        topTimeMapCity = PlayerPrefs.GetInt("topTimeMapCity") / 100f;
+        topTimeMapDesert = PlayerPrefs.GetInt("topTimeMapDesert") / 100f;
+        topTimeMapForest = PlayerPrefs.GetInt("topTimeMapForest") / 100f;
+        topTimeMapMountain = PlayerPrefs.GetInt("topTimeMapMountain") / 100f;
+        topTimeMapSpace = PlayerPrefs.GetInt("topTimeMapSpace") / 100f;
+        topTimeMapUniversal = PlayerPrefs.GetInt("topTimeMapUniversal") / 100f;
 
         showedTutorialCity = PlayerPrefs.GetInt("showedTutorialCity");
         showedTutorialDesert = PlayerPrefs.GetInt("showedTutorialDesert");
