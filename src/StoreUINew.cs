@@ -62,7 +62,7 @@ public class StoreUINew : MonoBehaviour {
 		// s. The cast assumes the event is a PDGameCoinEvent.
 		for(int i = 0; i < (e.amount > 10 ? 10 : e.amount); i++)
 		{
-			Invoke("SoundCoin", ((float) (i+0.1f)/10f));
+			Invoke("SoundCoin", (i+0.1f)/10f);
 		}
 		
 		TextCoins.text = PDSaveManager.Coins.ToString();
