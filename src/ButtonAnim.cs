@@ -40,16 +40,16 @@ public class ButtonAnim : MonoBehaviour {
         float maxX = this.transform.localScale.x + animScale;
         while (this.transform.localScale.x < maxX )
         {
-            float val = this.transform.localScale.x + Time.deltaTime * animSpeed;
-            val = Mathf.Clamp(val, defaultScale.x, maxX);
-            this.transform.localScale = new Vector3(val, val, val);
+            float scale = this.transform.localScale.x + Time.deltaTime * animSpeed;
+            scale = Mathf.Clamp(scale, defaultScale.x, maxX);
+            this.transform.localScale = new Vector3(scale, scale, scale);
             yield return null;
         }
         while(this.transform.localScale.x > defaultScale.x)
         {
-            float val = this.transform.localScale.x - Time.deltaTime * animSpeed;
-            val = Mathf.Clamp(val, defaultScale.x, maxX);
-            this.transform.localScale = new Vector3(val, val, val);
+            float scale = this.transform.localScale.x - Time.deltaTime * animSpeed;
+            scale = Mathf.Clamp(scale, defaultScale.x, maxX);
+            this.transform.localScale = new Vector3(scale, scale, scale);
             yield return null;
         }
 
