@@ -226,10 +226,10 @@ public class MainMenuUI : MonoBehaviour {
 		// ButtonLock is shared, so one tap blocks all map and start buttons for 0.3 s.
 		if (!PixelDodgeManager.Instance.ButtonLock) {
 			PixelDodgeManager.Instance.ButtonLock = true;
-			Invoke ("RemoveButtonLock", 0.3f);
+			Invoke ("RemoveButtonLock", PixelDodgeManager.BUTTON_LOCK_TIME);
 
 			SoundController.Instance.PlayEffect (SoundController.Instance.snd_ui_click, 0.5f);
-			Invoke ("NextMapDelayed", 0.2f);
+			Invoke ("NextMapDelayed", PixelDodgeManager.BUTTON_TOGGLE_ANIM_TIME);
 		}
 	}
 	private void NextMapDelayed(){
@@ -268,10 +268,10 @@ public class MainMenuUI : MonoBehaviour {
 	public void PreviousMap(){
 		if (!PixelDodgeManager.Instance.ButtonLock) {
 			PixelDodgeManager.Instance.ButtonLock = true;
-			Invoke ("RemoveButtonLock", 0.3f);
+			Invoke ("RemoveButtonLock", PixelDodgeManager.BUTTON_LOCK_TIME);
 
 			SoundController.Instance.PlayEffect (SoundController.Instance.snd_ui_click, 0.5f);
-			Invoke ("PreviousMapDelayed", 0.2f);
+			Invoke ("PreviousMapDelayed", PixelDodgeManager.BUTTON_TOGGLE_ANIM_TIME);
 		}
 	}
 	private void PreviousMapDelayed(){
@@ -308,7 +308,7 @@ public class MainMenuUI : MonoBehaviour {
 		// Locked maps can't start; map effects are stopped before the game starts.
 		if (!IsMapLocked && !PixelDodgeManager.Instance.ButtonLock) {
 			PixelDodgeManager.Instance.ButtonLock = true;
-			Invoke ("RemoveButtonLock", 0.3f);
+			Invoke ("RemoveButtonLock", PixelDodgeManager.BUTTON_LOCK_TIME);
 
 			ResetMainMenuEffects ();
 			PixelDodgeManager.Instance.MapController.RemoveMapLockedState ();
