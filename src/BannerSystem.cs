@@ -198,13 +198,13 @@ public class BannerSystem : MonoBehaviour
 	{
 		System.TimeSpan realTimeSpan = System.TimeSpan.FromMinutes((PixelDodgeManager.Instance.GetNextGiftTime())) - (
 			UnbiasedTime.Instance.Now() - PDSaveManager.dateLastFreeGift);
-		int iDaysAux = Mathf.Abs(realTimeSpan.Hours);
-		int iHoursAux = Mathf.Abs(realTimeSpan.Minutes);
-		string finalString = iDaysAux + "h " + iHoursAux + "m";
+		int hours = Mathf.Abs(realTimeSpan.Hours);
+		int minutes = Mathf.Abs(realTimeSpan.Minutes);
+		string finalString = hours + "h " + minutes + "m";
 		// Under one hour only minutes are shown, e.g. "45 min".
-		if(iDaysAux == 0)
+		if(hours == 0)
 		{
-			finalString = iHoursAux + " min";
+			finalString = minutes + " min";
 		}
 
 		GiftTimeText.text = MyboxLocaleController.Instance.Translate("free gift in") + " " + finalString;
