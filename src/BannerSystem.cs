@@ -119,10 +119,10 @@ public class BannerSystem : MonoBehaviour
 		if(ButtonLock == false)
 		{
 			ButtonLock = true;
-			Invoke("RemoveButtonLock", 0.3f);
+			Invoke("RemoveButtonLock", PixelDodgeManager.BUTTON_LOCK_TIME);
 
 			SoundController.Instance.PlayEffect(SoundController.Instance.snd_ui_click, 0.2f);
-			Invoke("ShowVideoEarnCoinsDelayed", 0.2f);
+			Invoke("ShowVideoEarnCoinsDelayed", PixelDodgeManager.BUTTON_TOGGLE_ANIM_TIME);
 		}
 	}
 
@@ -494,9 +494,9 @@ public class BannerSystem : MonoBehaviour
 		if(ButtonLock == false)
 		{
 			ButtonLock = true;
-			Invoke("RemoveButtonLock", 0.3f);
+			Invoke("RemoveButtonLock", PixelDodgeManager.BUTTON_LOCK_TIME);
 			SoundController.Instance.PlayEffect(SoundController.Instance.snd_ui_click, 0.2f);
-			Invoke("GoToStoreDelayed", 0.2f);
+			Invoke("GoToStoreDelayed", PixelDodgeManager.BUTTON_TOGGLE_ANIM_TIME);
 		}
 	}
 

@@ -331,7 +331,7 @@ public class FacebookBannerTrack : MonoBehaviour
 	public void Connect()
 	{
 		SoundController.Instance.PlayEffect(SoundController.Instance.snd_ui_click, 0.5f);
-		Invoke("ConnectDelayed", 0.2f);
+		Invoke("ConnectDelayed", PixelDodgeManager.BUTTON_TOGGLE_ANIM_TIME);
 	}
 
 	void ConnectDelayed()
