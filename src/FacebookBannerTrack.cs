@@ -47,47 +47,47 @@ public class FacebookBannerTrack : MonoBehaviour
 	string ParseFbName(string original)
 	{
 		string[] cutProfileName = original.Split(" ".ToCharArray());
-		string lastName = string.Empty;
+		string shortName = string.Empty;
 
 		if(cutProfileName.Length > 1)
 		{
-			lastName = cutProfileName[0] + " ";
+			shortName = cutProfileName[0] + " ";
 
-			if(lastName.Length > 9)
+			if(shortName.Length > 9)
 			{
 				// remaining is 9 minus the first-word length plus space, so it is negative here
 				// and the surname limit shrinks as the first name grows.
-				int remaining = 9 - lastName.Length;
+				int remaining = 9 - shortName.Length;
 				if(cutProfileName[1].Length > (remaining + 9))
 				{
-					lastName += cutProfileName[1].Substring(0, Math.Max(0, (remaining + 9) - 1));
+					shortName += cutProfileName[1].Substring(0, Math.Max(0, (remaining + 9) - 1));
 				}
 				else
 				{
-					lastName += cutProfileName[1];
+					shortName += cutProfileName[1];
 				}
 			}
 			else
 			{
 				if(cutProfileName[1].Length > 9)
 				{
-					lastName += cutProfileName[1].Substring(0, 8);
+					shortName += cutProfileName[1].Substring(0, 8);
 				}
 				else
 				{
-					lastName += cutProfileName[1];
+					shortName += cutProfileName[1];
 				}
 			}
 		}
 		else if(original.Length > 17)
 		{
-			lastName = original.Substring(0, 16);
+			shortName = original.Substring(0, 16);
 		}
 		else
 		{
-			lastName = original;
+			shortName = original;
 		}
-		return lastName;
+		return shortName;
 	}
 
 	void UpdateTrack()
