@@ -177,12 +177,12 @@ public class AdsController : MonoBehaviour
     private List<MoPubMediationSetting> GetMediationSettings()
     {
         // Configure mediation settings
-        var setting1 = new MoPubMediationSetting("AdColony");
+        var adColonySetting = new MoPubMediationSetting("AdColony");
         // Turns off the AdColony confirmation and result dialogs so the video plays without extra
         // prompts.
-        setting1.Add("withConfirmationDialog", false);
-        setting1.Add("withResultsDialog", false);
-        return new List<MoPubMediationSetting> { setting1 };
+        adColonySetting.Add("withConfirmationDialog", false);
+        adColonySetting.Add("withResultsDialog", false);
+        return new List<MoPubMediationSetting> { adColonySetting };
     }
 
     void onRewardedVideoLoadedEvent(string adUnitId)
