@@ -216,7 +216,7 @@ public class AdsController : MonoBehaviour
     {
         Debug.Log("REWARDED VIDEO MOPUB onRewardedVideoReceivedRewardEvent: " + rewardedVideoData);
         // Only logs an install-tracking event; coins are not granted here.
-        Tenjin.getInstance("YOUR_TENJIN_API_KEY").SendEvent("Rewarded Ad: " + this._CurrentAd.ToString(), "1");
+        Tenjin.getInstance(PixelDodgeManager.TENJIN_API_KEY).SendEvent("Rewarded Ad: " + this._CurrentAd.ToString(), "1");
         _RewardReceived = true;
     }
 
