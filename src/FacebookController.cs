@@ -175,12 +175,12 @@ public class FacebookController : MonoBehaviour {
 		yield return new WaitForEndOfFrame();
 		WWW www = new WWW(url);
 		yield return www;
-		Texture2D textFb2 = new Texture2D(128, 128, TextureFormat.RGB24, false);
+		Texture2D texture = new Texture2D(128, 128, TextureFormat.RGB24, false);
 		yield return url;
 
-		www.LoadImageIntoTexture(textFb2);
+		www.LoadImageIntoTexture(texture);
 		www.Dispose();
-		user.texturePicture = textFb2;
+		user.texturePicture = texture;
 
 		// MyProfile is already assigned by now, because the download waits at least one frame
 		// after ParseProfileData returns; a logout meanwhile clears it and the friends.
