@@ -177,12 +177,12 @@ public class AdsController : MonoBehaviour
     private List<MoPubMediationSetting> GetMediationSettings()
     {
         // Configure mediation settings
-        var setting1 = new MoPubMediationSetting("AdColony");
+        var adColonySetting = new MoPubMediationSetting("AdColony");
         // Turns off the AdColony confirmation and result dialogs so the video plays without extra
         // prompts.
-        setting1.Add("withConfirmationDialog", false);
-        setting1.Add("withResultsDialog", false);
-        return new List<MoPubMediationSetting> { setting1 };
+        adColonySetting.Add("withConfirmationDialog", false);
+        adColonySetting.Add("withResultsDialog", false);
+        return new List<MoPubMediationSetting> { adColonySetting };
     }
 
     void onRewardedVideoLoadedEvent(string adUnitId)
@@ -216,7 +216,7 @@ public class AdsController : MonoBehaviour
     {
         Debug.Log("REWARDED VIDEO MOPUB onRewardedVideoReceivedRewardEvent: " + rewardedVideoData);
         // Only logs an install-tracking event; coins are not granted here.
-        Tenjin.getInstance("YOUR_TENJIN_API_KEY").SendEvent("Rewarded Ad: " + this._CurrentAd.ToString(), "1");
+        Tenjin.getInstance(PixelDodgeManager.TENJIN_API_KEY).SendEvent("Rewarded Ad: " + this._CurrentAd.ToString(), "1");
         _RewardReceived = true;
     }
 

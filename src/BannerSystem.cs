@@ -119,10 +119,10 @@ public class BannerSystem : MonoBehaviour
 		if(ButtonLock == false)
 		{
 			ButtonLock = true;
-			Invoke("RemoveButtonLock", 0.3f);
+			Invoke("RemoveButtonLock", PixelDodgeManager.BUTTON_LOCK_TIME);
 
 			SoundController.Instance.PlayEffect(SoundController.Instance.snd_ui_click, 0.2f);
-			Invoke("ShowVideoEarnCoinsDelayed", 0.2f);
+			Invoke("ShowVideoEarnCoinsDelayed", PixelDodgeManager.BUTTON_TOGGLE_ANIM_TIME);
 		}
 	}
 
@@ -198,13 +198,13 @@ public class BannerSystem : MonoBehaviour
 	{
 		System.TimeSpan realTimeSpan = System.TimeSpan.FromMinutes((PixelDodgeManager.Instance.GetNextGiftTime())) - (
 			UnbiasedTime.Instance.Now() - PDSaveManager.dateLastFreeGift);
-		int iDaysAux = Mathf.Abs(realTimeSpan.Hours);
-		int iHoursAux = Mathf.Abs(realTimeSpan.Minutes);
-		string finalString = iDaysAux + "h " + iHoursAux + "m";
+		int hours = Mathf.Abs(realTimeSpan.Hours);
+		int minutes = Mathf.Abs(realTimeSpan.Minutes);
+		string finalString = hours + "h " + minutes + "m";
 		// Under one hour only minutes are shown, e.g. "45 min".
-		if(iDaysAux == 0)
+		if(hours == 0)
 		{
-			finalString = iHoursAux + " min";
+			finalString = minutes + " min";
 		}
 
 		GiftTimeText.text = MyboxLocaleController.Instance.Translate("free gift in") + " " + finalString;
@@ -494,9 +494,9 @@ public class BannerSystem : MonoBehaviour
 		if(ButtonLock == false)
 		{
 			ButtonLock = true;
-			Invoke("RemoveButtonLock", 0.3f);
+			Invoke("RemoveButtonLock", PixelDodgeManager.BUTTON_LOCK_TIME);
 			SoundController.Instance.PlayEffect(SoundController.Instance.snd_ui_click, 0.2f);
-			Invoke("GoToStoreDelayed", 0.2f);
+			Invoke("GoToStoreDelayed", PixelDodgeManager.BUTTON_TOGGLE_ANIM_TIME);
 		}
 	}
 
