@@ -75,13 +75,13 @@ public class PDMissionDodges : PDMissionTemplate {
 	}
 	
 	public override string MissionStatus() {
-		string val;
+		string status;
 		
 		// Not capped, so it can show above the target, for example "12/10", until the completion
 		// flag is set.
-		if (!isCompleted) val = (storedValue + receivedValue) + "/" + requiredLines;
-		else val = requiredLines + "/" + requiredLines;
+		if (!isCompleted) status = (storedValue + receivedValue) + "/" + requiredLines;
+		else status = requiredLines + "/" + requiredLines;
 		
-		return val;
+		return status;
 	}
 }
