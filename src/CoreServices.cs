@@ -23,7 +23,7 @@ public class CoreServices : MonoBehaviour {
     void Start() {
         SoomlaStore.Initialize(new PDStoreAsset());
 #if !UNITY_IOS
-        Tenjin.getInstance("YOUR_TENJIN_API_KEY").Connect();
+        Tenjin.getInstance(PixelDodgeManager.TENJIN_API_KEY).Connect();
         #endif
         PDSaveManager.dateLastSessionStart = UnbiasedTime.Instance.Now();
     }
@@ -37,7 +37,7 @@ public class CoreServices : MonoBehaviour {
         else
         {
 #if !UNITY_IOS
-            Tenjin.getInstance("YOUR_TENJIN_API_KEY").Connect();
+            Tenjin.getInstance(PixelDodgeManager.TENJIN_API_KEY).Connect();
 #endif
         }
     }

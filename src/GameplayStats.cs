@@ -59,7 +59,7 @@ public class GameplayStats : MonoBehaviour {
         ShieldsUsed = 0;
 
         // Placeholder key string is passed as is.
-        Tenjin instance = Tenjin.getInstance("YOUR_TENJIN_API_KEY");
+        Tenjin instance = Tenjin.getInstance(PixelDodgeManager.TENJIN_API_KEY);
         instance.SendEvent("Total games played", PDSaveManager.gamesPlayedTotal.ToString());
 
         Tapjoy.TrackEvent("gameplay", "game started", CharacterControl.Instance.CurrentCharacter.Type.ToString(), PixelDodgeManager.Instance.MapController.CurrentMap.ToString(), "games played so far", PDSaveManager.gamesPlayedTotal);
