@@ -1056,7 +1056,7 @@ public class EndlessDodge : MonoBehaviour
 	public void RestartGameButton()
 	{
 		SoundController.Instance.PlayEffect (SoundController.Instance.snd_ui_click, 0.2f);
-		Invoke ("RestartGame", .2f//can be used to wait for sound effects to end
+		Invoke ("RestartGame", PixelDodgeManager.BUTTON_TOGGLE_ANIM_TIME//can be used to wait for sound effects to end
 		);
 	}
 
@@ -1794,7 +1794,7 @@ public class EndlessDodge : MonoBehaviour
 	public void ShowContinueVideo()
 	{
 		SoundController.Instance.PlayEffect (SoundController.Instance.snd_ui_click, 0.5f);
-		Invoke ("ShowContinueVideoDelayed", .2f//can be used to wait for sound effects to end
+		Invoke ("ShowContinueVideoDelayed", PixelDodgeManager.BUTTON_TOGGLE_ANIM_TIME//can be used to wait for sound effects to end
 		);
 	}
 

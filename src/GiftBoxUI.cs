@@ -44,7 +44,7 @@ public class GiftBoxUI : MonoBehaviour {
 			if (delayed) {
 				SoundController.Instance.PlayEffect (SoundController.Instance.snd_ui_click, 0.5f);
 				// The short delay lets the click sound play before the open animation starts.
-				Invoke ("OpenBoxDelayed", 0.2f);
+				Invoke ("OpenBoxDelayed", PixelDodgeManager.BUTTON_TOGGLE_ANIM_TIME);
 			} else {
 				OpenBoxDelayed ();
 			}
@@ -143,12 +143,12 @@ public class GiftBoxUI : MonoBehaviour {
 
 	public void DuplicateGift(){
 		SoundController.Instance.PlayEffect (SoundController.Instance.snd_ui_click, 0.5f);
-		Invoke ("DuplicateGiftDelayed", 0.2f);
+		Invoke ("DuplicateGiftDelayed", PixelDodgeManager.BUTTON_TOGGLE_ANIM_TIME);
 	}
 
 	public void Exit() {
 		SoundController.Instance.PlayEffect (SoundController.Instance.snd_ui_click, 0.5f);
-		Invoke ("ExitDelayed", 0.2f);
+		Invoke ("ExitDelayed", PixelDodgeManager.BUTTON_TOGGLE_ANIM_TIME);
 	}
 	private void ExitDelayed(){
 		PixelDodgeManager.Instance.HideFreeGift ();

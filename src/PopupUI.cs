@@ -66,7 +66,7 @@ public class PopupUI : MonoBehaviour
 	public void Continue()
 	{
 		SoundController.Instance.PlayEffect(SoundController.Instance.snd_ui_click, 0.5f);
-		Invoke("ContinueDelayed", 0.2f);
+		Invoke("ContinueDelayed", PixelDodgeManager.BUTTON_TOGGLE_ANIM_TIME);
 	}
 
 

@@ -13,7 +13,7 @@ public class SettingsButtonCredits : MonoBehaviour
 
     public void ShowCredits(){
 		SoundController.Instance.PlayEffect (SoundController.Instance.snd_ui_click, 0.2f);
-		Invoke ("ShowCreditsDelayed", 0.2f);
+		Invoke ("ShowCreditsDelayed", PixelDodgeManager.BUTTON_TOGGLE_ANIM_TIME);
 
         // The UID is set right away, before the delayed panel swap.
         user_id_text.text = "UID: " + PlayServices.Instance.GetUserId();
@@ -26,7 +26,7 @@ public class SettingsButtonCredits : MonoBehaviour
 
 	public void HideCredits(){
 		SoundController.Instance.PlayEffect (SoundController.Instance.snd_ui_click, 0.2f);
-		Invoke ("HideCreditsDelayed", 0.2f);
+		Invoke ("HideCreditsDelayed", PixelDodgeManager.BUTTON_TOGGLE_ANIM_TIME);
 	}
 
 	private void HideCreditsDelayed(){

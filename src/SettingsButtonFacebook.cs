@@ -53,7 +53,7 @@ public class SettingsButtonFacebook : MonoBehaviour{
 
 	public void Toggle () {
         SoundController.Instance.PlayEffect (SoundController.Instance.snd_ui_click, 0.5f);
-		Invoke ("ToggleDelayed", 0.2f);
+		Invoke ("ToggleDelayed", PixelDodgeManager.BUTTON_TOGGLE_ANIM_TIME);
 	}
 
 	void OnDisable(){

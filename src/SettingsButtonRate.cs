@@ -7,7 +7,7 @@ using UnityEngine.UI;
 public class SettingsButtonRate : MonoBehaviour
 {
 	public void Rate () {
-		Invoke ("RateDelayed", 0.2f);
+		Invoke ("RateDelayed", PixelDodgeManager.BUTTON_TOGGLE_ANIM_TIME);
     }
 
 	private void RateDelayed(){

@@ -88,9 +88,9 @@ public class StoreUINew : MonoBehaviour {
 		if(!ButtonLock)
 		{
 			ButtonLock = true;
-			Invoke("RemoveButtonLock", 0.3f);
+			Invoke("RemoveButtonLock", PixelDodgeManager.BUTTON_LOCK_TIME);
 			SoundController.Instance.PlayEffect(SoundController.Instance.snd_ui_click, 0.5f);
-			Invoke("NextCharacterLeftDelayed", 0.2f);
+			Invoke("NextCharacterLeftDelayed", PixelDodgeManager.BUTTON_TOGGLE_ANIM_TIME);
 		}
 	}
 
@@ -111,9 +111,9 @@ public class StoreUINew : MonoBehaviour {
 		if(!ButtonLock)
 		{
 			ButtonLock = true;
-			Invoke("RemoveButtonLock", 0.3f);
+			Invoke("RemoveButtonLock", PixelDodgeManager.BUTTON_LOCK_TIME);
 			SoundController.Instance.PlayEffect(SoundController.Instance.snd_ui_click, 0.5f);
-			Invoke("NextCharacterRightDelayed", 0.2f);
+			Invoke("NextCharacterRightDelayed", PixelDodgeManager.BUTTON_TOGGLE_ANIM_TIME);
 		}
 	}
 
@@ -135,9 +135,9 @@ public class StoreUINew : MonoBehaviour {
 		if(!ButtonLock)
 		{
 			ButtonLock = true;
-			Invoke("RemoveButtonLock", 0.3f);
+			Invoke("RemoveButtonLock", PixelDodgeManager.BUTTON_LOCK_TIME);
 			SoundController.Instance.PlayEffect(SoundController.Instance.snd_ui_click, 0.5f);
-			Invoke("PlayDelayed", 0.2f);
+			Invoke("PlayDelayed", PixelDodgeManager.BUTTON_TOGGLE_ANIM_TIME);
 		}
 	}
 
@@ -152,9 +152,9 @@ public class StoreUINew : MonoBehaviour {
 		if(!ButtonLock)
 		{
 			ButtonLock = true;
-			Invoke("RemoveButtonLock", 0.3f);
+			Invoke("RemoveButtonLock", PixelDodgeManager.BUTTON_LOCK_TIME);
 			SoundController.Instance.PlayEffect(SoundController.Instance.snd_ui_click, 0.5f);
-			Invoke("PurchaseCharacterDelayed", 0.2f);
+			Invoke("PurchaseCharacterDelayed", PixelDodgeManager.BUTTON_TOGGLE_ANIM_TIME);
 		}
 	}
 
@@ -282,9 +282,9 @@ public class StoreUINew : MonoBehaviour {
 		if(!ButtonLock)
 		{
 			ButtonLock = true;
-			Invoke("RemoveButtonLock", 0.3f);
+			Invoke("RemoveButtonLock", PixelDodgeManager.BUTTON_LOCK_TIME);
 			SoundController.Instance.PlayEffect(SoundController.Instance.snd_ui_click, 0.5f);
-			Invoke("GoBackDelayed", 0.2f);
+			Invoke("GoBackDelayed", PixelDodgeManager.BUTTON_TOGGLE_ANIM_TIME);
 		}
 	}
 
@@ -399,9 +399,9 @@ public class StoreUINew : MonoBehaviour {
 		if(!ButtonLock)
 		{
 			ButtonLock = true;
-			Invoke("RemoveButtonLock", 0.3f);
+			Invoke("RemoveButtonLock", PixelDodgeManager.BUTTON_LOCK_TIME);
 			SoundController.Instance.PlayEffect(SoundController.Instance.snd_ui_click, 0.5f);
-			Invoke("ButtonPurchaseCoinsDelayed", 0.2f);
+			Invoke("ButtonPurchaseCoinsDelayed", PixelDodgeManager.BUTTON_TOGGLE_ANIM_TIME);
 		}
 	}
 

@@ -141,7 +141,7 @@ public class WinAPrizeUI : MonoBehaviour {
 			WasOpened = true;
 
 			if (delayed) {
-				Invoke ("OpenPrizeDelayed", 0.2f);
+				Invoke ("OpenPrizeDelayed", PixelDodgeManager.BUTTON_TOGGLE_ANIM_TIME);
 				SoundController.Instance.PlayEffect (SoundController.Instance.snd_ui_click, 0.5f);
 			} else {
 				OpenPrizeDelayed ();
@@ -158,7 +158,7 @@ public class WinAPrizeUI : MonoBehaviour {
 
 			WasOpened = true;
 			if (delayed) {
-				Invoke ("OpenPrizeDelayed", 0.2f);
+				Invoke ("OpenPrizeDelayed", PixelDodgeManager.BUTTON_TOGGLE_ANIM_TIME);
 				SoundController.Instance.PlayEffect (SoundController.Instance.snd_ui_click, 0.5f);
 			} else {
 				OpenPrizeDelayed ();
@@ -271,7 +271,7 @@ public class WinAPrizeUI : MonoBehaviour {
 
 	public void SharePrize () {
 		SoundController.Instance.PlayEffect (SoundController.Instance.snd_ui_click, 0.5f);
-		Invoke ("SharePrizeDelayed", 0.2f);
+		Invoke ("SharePrizeDelayed", PixelDodgeManager.BUTTON_TOGGLE_ANIM_TIME);
 	}
 
 	void SharePrizeDelayed () {
@@ -280,7 +280,7 @@ public class WinAPrizeUI : MonoBehaviour {
 
 	public void StartWithPlayer () {
 		SoundController.Instance.PlayEffect (SoundController.Instance.snd_ui_click, 0.5f);
-		Invoke ("StartWithPlayerDelayed", 0.2f);
+		Invoke ("StartWithPlayerDelayed", PixelDodgeManager.BUTTON_TOGGLE_ANIM_TIME);
 	}
 
 	void StartWithPlayerDelayed () {
@@ -303,7 +303,7 @@ public class WinAPrizeUI : MonoBehaviour {
 
 	public void Exit () {
 		SoundController.Instance.PlayEffect (SoundController.Instance.snd_ui_click, 0.5f);
-		Invoke ("ExitDelayed", 0.2f);
+		Invoke ("ExitDelayed", PixelDodgeManager.BUTTON_TOGGLE_ANIM_TIME);
 	}
 
 	void ExitDelayed () {
