@@ -82,7 +82,7 @@ public class CoinAnimation : MonoBehaviour {
         {
 
             // Spreads the rest of the gap over the coins still to come, e.g. a gap of 50 at order
-            // 6 gives 50/5 = 10. The division is integer division.
+            // 6 gives 50/5 = 10. FloorToInt rounds the share down.
             int IncreasedValue = Mathf.FloorToInt((coins - int.Parse(TextCoins.text)) / (10 - OrderToRetrieve + 1));
             
             // TextCoins must hold a plain integer or int.Parse throws.
